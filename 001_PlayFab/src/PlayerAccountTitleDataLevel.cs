@@ -1,0 +1,6 @@
+public class PlayerAccountTitleDataLevel
+{
+    public int rank;
+    public bool disabled;
+    public int fee;
+}
