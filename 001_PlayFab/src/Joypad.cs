@@ -106,7 +106,10 @@ public class Joypad : MonoBehaviour
 		if (Game.playbackModeActive)
 			showControls = false;
 		else
-			hasTouch = GameEngineSingleton<GameEngineStorage>.Instance.plist.getBool("ShowControls", GameEngineSingleton<GameEngineInput>.Instance.hasTouch);
+		{
+			hasTouch = GameEngineSingleton<GameEngineInput>.Instance.hasTouch;
+			showControls = GameEngineSingleton<GameEngineStorage>.Instance.plist.getBool("ShowControls", hasTouch);
+		}
 		
 		showControlsRight = true;
 	}

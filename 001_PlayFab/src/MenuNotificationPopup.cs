@@ -90,8 +90,7 @@ public class MenuNotificationPopup : Menu {
 		}
 		else {
 			labelDescription.gameObject.SetActive(true);
-			// The bottom padding is restored from the saved top value, not the saved bottom one.
-			layoutContent.padding.bottom = layoutContentRectOffset.top;
+			layoutContent.padding.bottom = layoutContentRectOffset.bottom;
 		}
 
 		labelAction.text = notification.ActionLabel;

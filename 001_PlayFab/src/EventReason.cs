@@ -1,0 +1,6 @@
+public enum EventReason
+{
+	RandomMatch,
+	Revenge,
+	Challenge
+}

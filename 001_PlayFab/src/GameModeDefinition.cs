@@ -1,0 +1,4 @@
+public class GameModeDefinition : GameEngineItemDefinition
+{
+	public GameMode gameMode;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public interface IGameSynchronizerListener
+{
+	void OnStartMatch();
+	void OnStartCountdown();
+	void OnLeaveGame();
+	bool OnTauntSound(AudioClip clip);
+}

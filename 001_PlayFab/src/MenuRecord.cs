@@ -1,0 +1,7 @@
+public class MenuRecord : Menu
+{
+	public void OnPlayback(bool playback)
+	{
+		Game.playbackModeActive = playback;
+	}
+}

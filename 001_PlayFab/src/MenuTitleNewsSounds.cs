@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class MenuTitleNewsSounds
+{
+	public string name;
+	public AudioClip audioClip;
+}

@@ -1,0 +1,5 @@
+public class PlayerAccountTitleData : GameEnginePlayerAccountTitleData
+{
+	public PlayerAccountTitleDataMatchRanking MatchRanking;
+	public PlayerAccountTitleDataTournamentsConfiguration Tournaments;
+}

@@ -1,0 +1,9 @@
+public class SecureInt
+{
+	public int Value { get; set; }
+
+	public override string ToString()
+	{
+		return Value.ToString();
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Stick : MonoBehaviour
+{
+	public bool isSad;
+}

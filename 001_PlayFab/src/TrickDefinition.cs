@@ -1,0 +1,6 @@
+public class TrickDefinition : GameEngineItemDefinition
+{
+	public int trickNo;
+	public float pointsPerSecond;
+	public float shownPointsPerSecond;
+}

@@ -1,0 +1,6 @@
+using System;
+
+public class GameEngineAppConfig
+{
+	public static event Action appConfigDownloadedEvent;
+}

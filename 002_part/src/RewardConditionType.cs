@@ -1,0 +1,6 @@
+public enum RewardConditionType
+{
+	None,
+	GamesPlayed,
+	TutorialStarted
+}

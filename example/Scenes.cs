@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+// The host's part: it builds the scenes that Unity would load and fills their saved data.
+public static class Scenes
+{
+	public static readonly string[] levelScenes = { "LevelPark", "LevelHarbour", "LevelRooftops" };
+
+	public static void Register()
+	{
+		UnityHost.RegisterScene("Menu", BuildMenu);
+		foreach (string scene in levelScenes)
+		{
+			UnityHost.RegisterScene(scene, BuildLevel);
+		}
+	}
+
+	public static GameEngineItemDefinition Item(string itemID)
+	{
+		GameEngineItemDefinition item = new GameEngineItemDefinition();
+		item.itemID = itemID;
+		item.name = itemID;
+		return item;
+	}
+
+	public static void FillPlayerProfile(PlayerProfile profile)
+	{
+		int[] xpRequired = { 0, 100, 250, 500, 1000, 2000 };
+		foreach (int xp in xpRequired)
+		{
+			profile.rankDefinition.ranks.Add(new Rank { xpRequired = xp });
+		}
+		profile.rankDefinition.leagues.Add(new League { name = "Bronze", rankFrom = 1, rankTo = 3, achievementIndex = 1 });
+		profile.rankDefinition.leagues.Add(new League { name = "Silver", rankFrom = 4, rankTo = 6, achievementIndex = 2 });
+		profile.levelDefinitions.Add(new LevelDefinition { levelName = "Park", sceneName = "LevelPark", lockRankFreeRide = 1, fee = 0 });
+		profile.levelDefinitions.Add(new LevelDefinition { levelName = "Harbour", sceneName = "LevelHarbour", lockRankFreeRide = 1, fee = 60 });
+		profile.levelDefinitions.Add(new LevelDefinition { levelName = "Rooftops", sceneName = "LevelRooftops", lockRankFreeRide = 5, fee = 100 });
+		foreach (string itemID in new[] { "RewardPlayedTutorial", "RewardOpenedRewardsMenu", "FreeCoinsVideo" })
+		{
+			profile.itemDefinitions.Add(Item(itemID));
+		}
+		ChatPackDefinition pack = new ChatPackDefinition();
+		pack.itemID = "ChatPackTaunts";
+		pack.chats.Add(new Chat { id = "hello", text = "Hello!", itemPackDefinition = pack });
+		pack.chats.Add(new Chat { id = "nice", text = "Nice trick!", itemPackDefinition = pack });
+		profile.chatPackDefinitions.Add(pack);
+		profile.chatDefinitions.AddRange(pack.chats);
+		GameModeDefinition freeRide = new GameModeDefinition();
+		freeRide.itemID = "GameModeFreeRide";
+		freeRide.gameMode = GameMode.FreeRide;
+		profile.gameModeDefinitions.Add(freeRide);
+		profile.selectedGameModeDefinition = freeRide;
+	}
+
+	static void Persistent()
+	{
+		if (Object.FindObjectOfType<PlayerProfile>() != null)
+		{
+			return;
+		}
+		PlayerProfile profile = UnityHost.Create<PlayerProfile>("PlayerProfile", FillPlayerProfile);
+		Object.DontDestroyOnLoad(profile.gameObject);
+		Object.DontDestroyOnLoad(UnityHost.Create<GameEngineAudio>("GameEngineAudio").gameObject);
+		Object.DontDestroyOnLoad(UnityHost.Create<Items>("Items").gameObject);
+	}
+
+	public static void BuildMenu()
+	{
+		Persistent();
+		MenuManagerMainScene menuManager = UnityHost.Create<MenuManagerMainScene>("MenuManager");
+		MenuHeader header = menuManager.menuMain.menuHeader;
+		header.rewardPlayedTutorial = GameEngineSingleton<Items>.Instance.GetItem("RewardPlayedTutorial");
+		header.itemFreeCoinsVideo = GameEngineSingleton<Items>.Instance.GetItem("FreeCoinsVideo");
+		header.prefabDialog.gameObject.SetActive(false);
+		MenuGameModeFreeRide menuFreeRide = null;
+		MenuGameMode menuGameMode = UnityHost.Create<MenuGameMode>("MenuGameMode", m =>
+		{
+			m.transform.SetParent(menuManager.transform);
+			m.menuMain = menuManager.menuMain;
+			m.menuHeader = header;
+			m.rewardPlayedTutorial = header.rewardPlayedTutorial;
+			m.rewardOpenedRewardsMenu = GameEngineSingleton<Items>.Instance.GetItem("RewardOpenedRewardsMenu");
+		});
+		menuFreeRide = UnityHost.Create<MenuGameModeFreeRide>("MenuGameModeFreeRide", m =>
+		{
+			m.transform.SetParent(menuManager.transform);
+			m.menuGameModeSelect = menuGameMode;
+			m.scrollViewLevels.content = m.panelLevelNodes;
+			m.prefabPanelLevelNode.gameObject.SetActive(false);
+			m.prefabDialog.gameObject.SetActive(false);
+			m.menuItems = menuManager.menuItems;
+			m.menuMain = menuManager.menuMain;
+			m.menuHeader = header;
+		});
+		MenuButtonGameMode button = UnityHost.Create<MenuButtonGameMode>("ButtonFreeRide", b => b.menuToOpen = menuFreeRide);
+		button.transform.SetParent(menuGameMode.transform);
+		menuGameMode.menuButtonGameModes = new[] { button };
+		menuManager.menuStart = menuManager.menuMain;
+	}
+
+	public static void BuildLevel()
+	{
+		Persistent();
+		Global global = new GameObject("Global").AddComponent<Global>();
+		global.gameSynchronizer = UnityHost.Create<GameSynchronizer>("GameSynchronizer", s => s.gameObject.AddComponent<PhotonView>());
+		global.menuManager = UnityHost.Create<MenuManager>("MenuManager");
+		global.game = UnityHost.Create<Game>("Game");
+		global.hud = UnityHost.Create<HUD>("HUD", h =>
+		{
+			h.rewardBubblePrefab.gameObject.SetActive(false);
+			h.prefabDialog.gameObject.SetActive(false);
+			h.prefabChatMessage.gameObject.SetActive(false);
+			h.prefabChatMessageHeader.gameObject.SetActive(false);
+		});
+	}
+}

@@ -1,0 +1,15 @@
+// Stand-in for PUN classic's Photon.MonoBehaviour and Photon.PunBehaviour layer.
+namespace Photon
+{
+	public class MonoBehaviour : UnityEngine.MonoBehaviour
+	{
+		public PhotonView photonView
+		{
+			get { return GetComponent<PhotonView>(); }
+		}
+	}
+
+	public class PunBehaviour : MonoBehaviour
+	{
+	}
+}

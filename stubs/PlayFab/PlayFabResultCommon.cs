@@ -1,0 +1,7 @@
+// Stand-in for PlayFab's shared model base (PlayFab.SharedModels).
+namespace PlayFab.SharedModels
+{
+	public class PlayFabResultCommon
+	{
+	}
+}
