@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 // The host's part: it builds the scenes that Unity would load and fills their saved data.
 public static class Scenes
@@ -68,6 +69,7 @@ public static class Scenes
 	{
 		Persistent();
 		MenuManagerMainScene menuManager = UnityHost.Create<MenuManagerMainScene>("MenuManager");
+		menuManager.menuPlayerProfile = UnityHost.Create<MenuPlayerProfilePopup>("MenuPlayerProfilePopup", m => m.transform.SetParent(menuManager.transform));
 		MenuHeader header = menuManager.menuMain.menuHeader;
 		header.rewardPlayedTutorial = GameEngineSingleton<Items>.Instance.GetItem("RewardPlayedTutorial");
 		header.itemFreeCoinsVideo = GameEngineSingleton<Items>.Instance.GetItem("FreeCoinsVideo");
@@ -92,10 +94,29 @@ public static class Scenes
 			m.menuMain = menuManager.menuMain;
 			m.menuHeader = header;
 		});
+		Focusable(menuManager.menuFriends.buttonBack, menuManager.menuFriends.buttonAdd, menuManager.menuFriends.prefabFriendEntry.buttonViewProfile);
+		MenuLeaderboard menuLeaderboard = menuManager.menuLeaderboard;
+		Focusable(menuLeaderboard.buttonBack, menuLeaderboard.buttonTournamentDaily, menuLeaderboard.buttonTournamentWeekly, menuLeaderboard.buttonTournamentLeague);
+		foreach (Button tab in new[] { menuLeaderboard.buttonTournamentDaily, menuLeaderboard.buttonTournamentWeekly, menuLeaderboard.buttonTournamentLeague })
+		{
+			tab.gameObject.AddComponent<Image>();
+		}
+		Focusable(menuLeaderboard.panelLeaderboard.prefabLeaderboardEntry);
 		MenuButtonGameMode button = UnityHost.Create<MenuButtonGameMode>("ButtonFreeRide", b => b.menuToOpen = menuFreeRide);
 		button.transform.SetParent(menuGameMode.transform);
-		menuGameMode.menuButtonGameModes = new[] { button };
+		MenuOnlineChallenges menuOnline = UnityHost.Create<MenuOnlineChallenges>("MenuOnlineChallenges", m => m.transform.SetParent(menuManager.transform));
+		MenuButtonGameMode buttonOnline = UnityHost.Create<MenuButtonGameMode>("ButtonOnline", b => b.menuToOpen = menuOnline);
+		buttonOnline.transform.SetParent(menuGameMode.transform);
+		menuGameMode.menuButtonGameModes = new[] { button, buttonOnline };
 		menuManager.menuStart = menuManager.menuMain;
+	}
+
+	static void Focusable(params Component[] components)
+	{
+		foreach (Component component in components)
+		{
+			component.gameObject.AddComponent<GameEngineFocusable>();
+		}
 	}
 
 	public static void BuildLevel()
@@ -108,9 +129,10 @@ public static class Scenes
 		global.hud = UnityHost.Create<HUD>("HUD", h =>
 		{
 			h.rewardBubblePrefab.gameObject.SetActive(false);
+			h.activeRewardBubble = null;
 			h.prefabDialog.gameObject.SetActive(false);
-			h.prefabChatMessage.gameObject.SetActive(false);
-			h.prefabChatMessageHeader.gameObject.SetActive(false);
+			h.prefabChatMessage.gameObject.AddComponent<Button>();
+			Focusable(h.prefabChatMessage, h.prefabChatMessageHeader);
 		});
 	}
 }

@@ -43,4 +43,21 @@ public class AccountSessionTests : Fixture
 		Assert.False(new GameEnginePlayerAccountLoginResult(new PlayFabError { Error = PlayFabErrorCode.ServiceUnavailable }).IsInvalidVersion());
 		Assert.False(new GameEnginePlayerAccountLoginResult().IsInvalidVersion());
 	}
+
+	[Fact]
+	public void FailedLoginsReportTheFormattedError()
+	{
+		LoadMenu();
+		List<GameEnginePlayerAccountLoginResult> results = new List<GameEnginePlayerAccountLoginResult>();
+		GameEngineFacebook.hostAccessToken = "facebook-token-grindmaster";
+		PlayFabServer.failNextCall = true;
+		Account.LoginFacebook(results.Add);
+		Application.version = "0.9";
+		Account.LoginFacebook(results.Add);
+
+		Assert.Equal("The service is currently unavailable", results[0].error.errorMessage);
+		Assert.False(results[0].IsInvalidVersion());
+		Assert.True(results[1].IsInvalidVersion());
+		Assert.True(Account.IsGuest());
+	}
 }

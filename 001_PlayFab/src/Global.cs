@@ -26,6 +26,10 @@ public class Global : MonoBehaviour
 	{
 		isPaused = false;
 		Game.SetPause(false);
+		if (hud != null)
+		{
+			hud.UnregisterCallbacks();
+		}
 		SceneManager.LoadScene(SceneManager.GetActiveScene().name);
 	}
 }

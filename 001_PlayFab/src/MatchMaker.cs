@@ -78,7 +78,7 @@ public class MatchMaker
 	
 	public void Revenge()
 	{
-		GameEngineSingleton<NetworkManager>.Instance.JoinRoom(GameEngineSingleton<NetworkManager>.Instance.revengeRoomName);
+		GameEngineSingleton<NetworkManager>.Instance.JoinRoom(GameEngineSingleton<NetworkManager>.Instance.cachedRevengeMessage);
 	}
 	
 	public void Challenge()

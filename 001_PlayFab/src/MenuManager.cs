@@ -56,7 +56,7 @@ public class MenuManager : MonoBehaviour
 
 	public void BackMenu()
 	{
-		if (stack.Count > 1)
+		if (stack.Count > 1 || history.Count == 0)
 		{
 			PopMenu(false);
 		}

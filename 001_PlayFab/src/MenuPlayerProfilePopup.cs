@@ -4,17 +4,16 @@ public class MenuPlayerProfilePopup : Menu
 {
 	public string playerID;
 	public PanelProfile panelProfile;
-	public GameObject panelLoading;
 
 	public override void OnMenuOpen()
 	{
 		base.OnMenuOpen();
-		panelLoading.SetActive(true);
-		panelProfile.gameObject.SetActive(false);
+		panelProfile.gameObject.SetActive(true);
+		panelProfile.ShowLoading();
 		PlayerAccountProfile local = GameEngineSingleton<PlayerAccount>.Instance.userProfile;
 		if (string.IsNullOrEmpty(playerID) || (local != null && playerID == local.userPlayerAccountID))
 		{
-			ShowProfile(local);
+			panelProfile.ShowProfile(local);
 			return;
 		}
 		string requested = playerID;
@@ -22,19 +21,12 @@ public class MenuPlayerProfilePopup : Menu
 		{
 			if (IsOpen && requested == playerID)
 			{
-				ShowProfile(profile);
+				panelProfile.ShowProfile(profile);
 			}
 		}, delegate(GameEnginePlayerAccountError error)
 		{
 			CloseSelf();
 		});
-	}
-
-	void ShowProfile(PlayerAccountProfile profile)
-	{
-		panelLoading.SetActive(false);
-		panelProfile.gameObject.SetActive(true);
-		panelProfile.ShowProfile(profile);
 	}
 
 	public void OnBackClicked()

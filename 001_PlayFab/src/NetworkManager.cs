@@ -20,11 +20,6 @@ public class NetworkManager : MonoBehaviour, IChatClientListener
 	private readonly Dictionary<string, GameEngineChatFriend> chatFriends = new Dictionary<string, GameEngineChatFriend>();
 	private ChatClient chatClient;
 
-	public string revengeRoomName
-	{
-		get { return cachedRevengeMessage; }
-	}
-
 	private void Update()
 	{
 		if (chatClient != null)
@@ -312,24 +307,6 @@ public class NetworkManager : MonoBehaviour, IChatClientListener
 
 	public void OnPrivateMessage(string sender, object message, string channelName)
 	{
-		Dictionary<string, object> data = message as Dictionary<string, object>;
-		if (data != null && data.ContainsKey("Challenge"))
-		{
-			GameEngineChallengeRequest request = new GameEngineChallengeRequest(sender, data);
-			switch (data["Challenge"] as string)
-			{
-				case "Request":
-					Notify(listener => listener.OnChallengeRequestReceived(request));
-					break;
-				case "Abort":
-					Notify(listener => listener.OnChallengeRequestAborted(request));
-					break;
-				case "Reject":
-					Notify(listener => listener.OnChallengeRequestRejected(request));
-					break;
-			}
-			return;
-		}
 		GameEngineChatMessage chatMessage = new GameEngineChatMessage(chatClient.UserId, Convert.ToString(message));
 		chatMessage.senderPlayerID = sender;
 		Notify(listener => listener.OnChatPrivateMessage(chatMessage));

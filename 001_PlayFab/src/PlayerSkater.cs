@@ -6,6 +6,17 @@ public class PlayerSkater : MonoBehaviour
 	public Skater skater;
 	public bool hasTurn;
 
+	public void Start()
+	{
+		PhotonView view = GetComponent<PhotonView>();
+		NetworkPlayer player = view != null ? GameEngineSingleton<NetworkManager>.Instance.GetPlayer(view.ownerId) : null;
+		if (player != null)
+		{
+			player.playerSkater = this;
+			Global.global.gameSynchronizer.OnPlayerInstantiated(view.ownerId);
+		}
+	}
+
 	public void ChangeTurn()
 	{
 		SetTurn(!hasTurn);

@@ -123,7 +123,7 @@ public static class PhotonHost
 		}
 	}
 
-	public static void DeliverPrivateMessage(string senderPlayerID, object message)
+	public static void DeliverPrivateMessage(string senderPlayerID, string message)
 	{
 		ChatClient client = ChatClient.current;
 		if (client != null && client.CanChat)

@@ -24,6 +24,11 @@ namespace UnityEngine
 		{
 			textureOffsets[name] = value;
 		}
+
+		public Vector2 GetTextureOffset(string name)
+		{
+			return textureOffsets.TryGetValue(name, out Vector2 value) ? value : Vector2.zero;
+		}
 	}
 
 	public class Texture : Object

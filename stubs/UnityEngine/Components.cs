@@ -40,6 +40,11 @@ namespace UnityEngine
 		{
 			integers[name] = value;
 		}
+
+		public int GetInteger(string name)
+		{
+			return integers.TryGetValue(name, out int value) ? value : 0;
+		}
 	}
 
 	public sealed class AudioSource : Behaviour

@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class EngineScriptTests : Fixture
+{
+	static void Near(Vector3 expected, Vector3 actual)
+	{
+		Assert.True(Vector3.Distance(expected, actual) < 0.001f, actual.ToString());
+	}
+
+	[Fact]
+	public void ScriptsAnimateIdleMarkerGhostFireAndBillboard()
+	{
+		Animator animator = new GameObject("Stick").AddComponent<Animator>();
+		Stick stick = animator.gameObject.AddComponent<Stick>();
+		IdleStateMachineBehaviour idle = new IdleStateMachineBehaviour { parameterName = "Idle", states = new int[3] };
+		Func<HashSet<int>> picks = () =>
+		{
+			HashSet<int> set = new HashSet<int>();
+			for (int i = 0; i < 200; i++)
+			{
+				idle.OnStateMachineEnter(animator, 0);
+				set.Add(animator.GetInteger("Idle"));
+			}
+			return set;
+		};
+		Assert.Equal(new HashSet<int> { 0, 1, 2 }, picks());
+		stick.isSad = true;
+		Assert.Equal(new HashSet<int> { 1, 8, 9 }, picks());
+
+		Marker marker = UnityHost.Create<Marker>("Marker", m => m.transform.position = new Vector3(0f, 2f, 0f));
+		Transform head = new GameObject("Head").transform;
+		head.position = new Vector3(1f, 2f, 3f);
+		GhostFire fire = UnityHost.Create<GhostFire>("GhostFire", g =>
+		{
+			g.gameObject.AddComponent<Renderer>();
+			g.ghostHead = head;
+			g.positionOffset = new Vector3(0f, 0f, 1f);
+		});
+		Camera camera = new GameObject("Camera").AddComponent<Camera>();
+		camera.transform.rotation = Quaternion.Euler(new Vector3(0f, 90f, 0f));
+		LandingBeamBillboard beam = UnityHost.Create<LandingBeamBillboard>("Beam");
+
+		UnityHost.Step(0.25f);
+		Near(new Vector3(1f, 0f, 0f), marker.transform.forward);
+		Assert.Equal(new Vector2(0.5f, 0.75f), fire.GetComponent<Renderer>().material.GetTextureOffset("_MainTex"));
+		Near(new Vector3(1f, 2.5f, 4f), fire.transform.position);
+		Near(new Vector3(1f, 0f, 0f), beam.transform.forward);
+
+		UnityHost.Step(0.15f);
+		Assert.Equal(2.15f, marker.transform.position.y, 3);
+		Assert.Equal(new Vector2(0f, 0.75f), fire.GetComponent<Renderer>().material.GetTextureOffset("_MainTex"));
+		UnityHost.Step(0.4f);
+		Assert.Equal(1.95f, marker.transform.position.y, 3);
+	}
+
+	[Fact]
+	public void DebugLogPrintsTimedMessagesOnlyWhileEnabled()
+	{
+		StringWriter output = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(output);
+		try
+		{
+			GameEngineDebugLog.Log("hidden");
+			GameEngineDebugLog.enabled = true;
+			GameEngineDebugLog.Log("shown");
+		}
+		finally
+		{
+			GameEngineDebugLog.enabled = false;
+			Console.SetOut(console);
+		}
+		Assert.Matches(@"^\d\d:\d\d:\d\d shown\r?\n$", output.ToString());
+	}
+}

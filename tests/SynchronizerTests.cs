@@ -1,0 +1,129 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class SynchronizerTests : Fixture
+{
+	PhotonPlayer opponent;
+
+	static NetworkManager Network
+	{
+		get { return GameEngineSingleton<NetworkManager>.Instance; }
+	}
+
+	static MultiplayerResult Result
+	{
+		get { return GameEngineSingleton<PlayerProfile>.Instance.multiplayerResult; }
+	}
+
+	void Deliver(string methodName, params object[] args)
+	{
+		PhotonHost.DeliverRPC(opponent, 998, methodName, args);
+	}
+
+	static void SpawnSkater(int actor)
+	{
+		UnityHost.Create<PlayerSkater>("PlayerSkater" + actor, s => s.gameObject.AddComponent<PhotonView>().viewID = actor * 1000 + 1);
+	}
+
+	GameSynchronizer StartMatch()
+	{
+		LoadMenu();
+		Network.Connect();
+		Network.CreateRoom();
+		opponent = PhotonHost.AddRemotePlayer("Rival", new Dictionary<string, object> { { "PlayFabId", "RIVAL" }, { "Rank", 4 } });
+		SceneManager.LoadScene("LevelPark");
+		SpawnSkater(PhotonNetwork.player.ID);
+		SpawnSkater(opponent.ID);
+		UnityHost.Step();
+		GameSynchronizer synchronizer = Global.global.gameSynchronizer;
+		synchronizer.SendSkipIntro();
+		Deliver("OnSkipIntro");
+		UnityHost.Steps(120);
+		Deliver("OnHeartbeat");
+		UnityHost.Steps(80);
+		Deliver("OnPlayerReady");
+		return synchronizer;
+	}
+
+	[Fact]
+	public void BothReadyStartTheMatchOnceAndFinalScoresGiveAWin()
+	{
+		GameSynchronizer synchronizer = StartMatch();
+
+		Assert.Single(PhotonHost.sentRPCs.FindAll(name => name == "OnStartMatch"));
+		Assert.True(synchronizer.isMatchRunning);
+		Assert.True(Global.global.game.timerActive);
+		Assert.False(Global.global.hud.playerInfoOpponent.connectIssue.gameObject.activeSelf);
+
+		Global.global.game.score.Value = 5000;
+		Global.global.game.time = 0.01f;
+		UnityHost.Step();
+		Deliver("OnFinalScore", 3000);
+
+		Assert.Equal(MultiplayerResult.Reason.MatchEnd, Result.reason);
+		Assert.True(Result.win);
+		Assert.Equal("Rival", Result.oppponenName);
+		Assert.Equal(3000, Result.opponentScore.Value);
+		Assert.True(Global.global.hud.IsMultiplayerSummaryOpen());
+	}
+
+	[Fact]
+	public void TurnsSilenceAndChatReachTheHud()
+	{
+		GameSynchronizer synchronizer = StartMatch();
+		HUD hud = Global.global.hud;
+		GameObject connectIssue = hud.playerInfoOpponent.connectIssue.gameObject;
+		Assert.True(Network.localPlayer.hasTurn);
+		UnityHost.Steps(200);
+		Assert.False(connectIssue.activeSelf);
+
+		synchronizer.RequestTurnChange();
+		Assert.True(Network.opponentPlayer.hasTurn);
+		Assert.False(Network.localPlayer.hasTurn);
+		Assert.True(hud.panelTurnWait.activeSelf);
+		Deliver("OnHeartbeat");
+		UnityHost.Steps(170);
+		Assert.False(connectIssue.activeSelf);
+		UnityHost.Steps(20);
+		Assert.True(connectIssue.activeSelf);
+
+		Deliver("SetPlayTime", 90);
+		Assert.False(connectIssue.activeSelf);
+		Assert.Equal("1:30", hud.playerInfoOpponent.labelTime.text);
+
+		Deliver("OnChatMessage", "Hello!", "hello");
+		Assert.Equal("Hello!", hud.playerInfoOpponent.speechBubble.labelText.text);
+		Assert.Equal(Defs.kBackgroundTauntVolume, GameEngineSingleton<GameEngineAudio>.Instance.GetBackGroundMusicVolume());
+	}
+
+	[Fact]
+	public void OpponentLeavingMidMatchGivesUp()
+	{
+		StartMatch();
+		PhotonHost.DeliverPrivateMessage("RIVAL", "RevengeRoom");
+		UnityHost.Step();
+		Assert.Equal("RevengeRoom", Network.cachedRevengeMessage);
+
+		PhotonHost.RemoveRemotePlayer(opponent);
+
+		Assert.Equal(MultiplayerResult.Reason.GiveUpOpponent, Result.reason);
+		Assert.True(Result.win);
+		Assert.Equal("I give up!", Global.global.hud.playerInfoOpponent.speechBubble.labelText.text);
+		Assert.Equal("NoRevenge", Network.cachedRevengeMessage);
+	}
+
+	[Fact]
+	public void DisconnectGivesUpLocallyAndReturnsToTheMenu()
+	{
+		StartMatch();
+
+		PhotonHost.DropConnection();
+
+		Assert.True(Network.disconnectedInGame);
+		Assert.Equal(MultiplayerResult.Reason.GiveUpLocal, Result.reason);
+		Assert.True(Result.xpLoss);
+		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+	}
+}
