@@ -71,6 +71,8 @@ public static class Scenes
 		MenuManagerMainScene menuManager = UnityHost.Create<MenuManagerMainScene>("MenuManager");
 		menuManager.menuPlayerProfile = UnityHost.Create<MenuPlayerProfilePopup>("MenuPlayerProfilePopup", m => m.transform.SetParent(menuManager.transform));
 		MenuHeader header = menuManager.menuMain.menuHeader;
+		header.transform.SetParent(menuManager.transform);
+		header.buttonsHeaderDisabledOfflineMode = new[] { header.buttonLeaderboards, header.buttonFriends, header.buttonWheel, header.buttonMessages };
 		header.rewardPlayedTutorial = GameEngineSingleton<Items>.Instance.GetItem("RewardPlayedTutorial");
 		header.itemFreeCoinsVideo = GameEngineSingleton<Items>.Instance.GetItem("FreeCoinsVideo");
 		header.prefabDialog.gameObject.SetActive(false);
