@@ -126,4 +126,49 @@ public class SynchronizerTests : Fixture
 		Assert.True(Result.xpLoss);
 		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
 	}
+
+	[Fact]
+	public void OpponentPlayReachesGameAndSimulationsGiveResults()
+	{
+		GameSynchronizer synchronizer = StartMatch();
+		Game game = Global.global.game;
+		Skateboard board = Network.opponentPlayer.playerSkater.gameObject.AddComponent<Skateboard>();
+		Network.opponentPlayer.playerSkater.skateboard = board;
+		Deliver("SetPlayTime", 90);
+		Deliver("OnExtraTime");
+		Assert.Equal("1:40", Global.global.hud.playerInfoOpponent.labelTime.text);
+
+		Deliver("OnMultiplier", 2);
+		Assert.Equal(2, game.multiplierIndex);
+		Assert.True(game.multiplierFromOpponent);
+		Assert.DoesNotContain("OnMultiplier", PhotonHost.sentRPCs);
+
+		Deliver("SetTrickTextSingleTrickEnd", 360, 100, 20);
+		Assert.Equal("360° +100", game.trickMessage);
+		Deliver("SetTrickTextAllTricksEnd", 500, 50, 1200, false, 2, 40);
+		Assert.Equal("+500", game.trickMessage);
+		Assert.Equal("VARIATION BONUS x2 +40", game.bonusMessage);
+		Assert.Equal(1200, game.opponentScore);
+		Assert.Equal(1200, Network.opponentPlayer.score.Value);
+		Deliver("SetTrickTextAllTricksFailed", true, 0, false);
+		Assert.Null(game.trickMessage);
+		Deliver("SetGrindTextUpdate", 40);
+		Assert.Equal("GRIND +40", game.trickMessage);
+		Deliver("SetAttachingRail", true, new Vector3(1f, 2f, 3f));
+		Assert.True(board.opponentOnRail);
+		Assert.Equal(new Vector3(1f, 2f, 3f), board.opponentRailPosition);
+		Deliver("SetDomination", "Bowl", 300, true);
+		Assert.Equal(300, game.opponentRamps["Bowl"]);
+		Assert.Equal("Bowl TAKEN OVER", game.trickMessage);
+
+		synchronizer.SimulateLoose();
+		Assert.Contains("SetSimulateWin", PhotonHost.sentRPCs);
+		Assert.Equal(MultiplayerResult.Reason.Simulate, Result.reason);
+		Assert.False(Result.win);
+		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+		synchronizer.SimulateWin(false);
+		Assert.Equal(MultiplayerResult.Reason.Simulate, Result.reason);
+		Assert.True(Result.win);
+		Assert.True(Result.score.Value > Result.opponentScore.Value);
+	}
 }

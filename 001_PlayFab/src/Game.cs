@@ -18,6 +18,7 @@ public class Game : MonoBehaviour, IGameSynchronizerListener
 	public bool showOpponentMessages;
 	public AudioClip audioClipMessage;
 	public AudioClip audioClipTimeOutHorn;
+	[NonSerialized]
 	public PlayerSkater opponentPlayerSkater;
 	public Joypad joypad;
 
