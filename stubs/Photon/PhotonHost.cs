@@ -10,7 +10,6 @@ public static class PhotonHost
 	public static CloudRegionCode connectedRegion = CloudRegionCode.none;
 	public static ConnectionProtocol connectedProtocol = ConnectionProtocol.Udp;
 	public static CloudRegionCode bestRegion = CloudRegionCode.eu;
-	public static bool refuseConnections;
 
 	public static List<string> bufferedRPCs
 	{
@@ -23,11 +22,6 @@ public static class PhotonHost
 			}
 			return names;
 		}
-	}
-
-	public static List<KeyValuePair<string, object>> sentPrivateMessages
-	{
-		get { return ChatClient.sent; }
 	}
 
 	public static void Reset()
@@ -43,7 +37,6 @@ public static class PhotonHost
 		connectedRegion = CloudRegionCode.none;
 		connectedProtocol = ConnectionProtocol.Udp;
 		bestRegion = CloudRegionCode.eu;
-		refuseConnections = false;
 		ChatClient.current = null;
 		ChatClient.statuses.Clear();
 		ChatClient.sent.Clear();

@@ -72,11 +72,6 @@ public static class PhotonNetwork
 			Debug.Log("PhotonNetwork: already connected.");
 			return false;
 		}
-		if (PhotonHost.refuseConnections)
-		{
-			Send("OnFailedToConnectToPhoton", DisconnectCause.ExceptionOnConnect);
-			return true;
-		}
 		connected = true;
 		PhotonHost.connectedRegion = region;
 		PhotonHost.connectedProtocol = protocol;
