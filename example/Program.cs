@@ -47,6 +47,7 @@ public static class Program
 		UnityHost.Steps(600);
 		HUD hud = Global.global.hud;
 		Console.WriteLine("HUD: time " + hud.playerInfoLocal.labelTime.text + ", score " + hud.playerInfoLocal.labelScore.text);
+		Console.WriteLine("Level: marker at height " + GameObject.Find("Marker").transform.position.y.ToString("0.00") + ", idle " + GameObject.Find("Stick").GetComponent<Animator>().GetInteger("Idle"));
 
 		hud.OnBackToMenu(null);
 		UnityHost.Step();

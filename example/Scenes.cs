@@ -121,9 +121,25 @@ public static class Scenes
 		}
 	}
 
+	static void BuildLevelScripts()
+	{
+		new GameObject("Main Camera").AddComponent<Camera>();
+		new GameObject("Marker").AddComponent<Marker>().transform.position = new Vector3(0f, 2f, 0f);
+		GameObject ghostFire = new GameObject("GhostFire");
+		ghostFire.AddComponent<Renderer>();
+		ghostFire.AddComponent<GhostFire>().ghostHead = new GameObject("GhostHead").transform;
+		new GameObject("LandingBeam").AddComponent<LandingBeamBillboard>();
+		UnityHost.Create<Animator>("Stick", a =>
+		{
+			a.gameObject.AddComponent<Stick>();
+			a.behaviours.Add(new IdleStateMachineBehaviour { parameterName = "Idle", states = new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 } });
+		});
+	}
+
 	public static void BuildLevel()
 	{
 		Persistent();
+		BuildLevelScripts();
 		Global global = new GameObject("Global").AddComponent<Global>();
 		global.gameSynchronizer = UnityHost.Create<GameSynchronizer>("GameSynchronizer", s => s.gameObject.AddComponent<PhotonView>());
 		global.menuManager = UnityHost.Create<MenuManager>("MenuManager");

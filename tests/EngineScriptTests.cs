@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class EngineScriptTests : Fixture
@@ -14,40 +15,34 @@ public class EngineScriptTests : Fixture
 	[Fact]
 	public void ScriptsAnimateIdleMarkerGhostFireAndBillboard()
 	{
-		Animator animator = new GameObject("Stick").AddComponent<Animator>();
-		Stick stick = animator.gameObject.AddComponent<Stick>();
-		IdleStateMachineBehaviour idle = new IdleStateMachineBehaviour { parameterName = "Idle", states = new int[3] };
+		SceneManager.LoadScene("LevelPark");
+		Animator animator = GameObject.Find("Stick").GetComponent<Animator>();
+		Stick stick = animator.GetComponent<Stick>();
 		Func<HashSet<int>> picks = () =>
 		{
 			HashSet<int> set = new HashSet<int>();
 			for (int i = 0; i < 200; i++)
 			{
-				idle.OnStateMachineEnter(animator, 0);
+				animator.enabled = false;
+				animator.enabled = true;
 				set.Add(animator.GetInteger("Idle"));
 			}
 			return set;
 		};
-		Assert.Equal(new HashSet<int> { 0, 1, 2 }, picks());
+		Assert.Equal(10, picks().Count);
 		stick.isSad = true;
 		Assert.Equal(new HashSet<int> { 1, 8, 9 }, picks());
 
-		Marker marker = UnityHost.Create<Marker>("Marker", m => m.transform.position = new Vector3(0f, 2f, 0f));
-		Transform head = new GameObject("Head").transform;
-		head.position = new Vector3(1f, 2f, 3f);
-		GhostFire fire = UnityHost.Create<GhostFire>("GhostFire", g =>
-		{
-			g.gameObject.AddComponent<Renderer>();
-			g.ghostHead = head;
-			g.positionOffset = new Vector3(0f, 0f, 1f);
-		});
-		Camera camera = new GameObject("Camera").AddComponent<Camera>();
-		camera.transform.rotation = Quaternion.Euler(new Vector3(0f, 90f, 0f));
-		LandingBeamBillboard beam = UnityHost.Create<LandingBeamBillboard>("Beam");
+		Marker marker = GameObject.FindObjectOfType<Marker>();
+		GhostFire fire = GameObject.FindObjectOfType<GhostFire>();
+		fire.ghostHead.position = new Vector3(1f, 2f, 3f);
+		Camera.main.transform.rotation = Quaternion.Euler(new Vector3(0f, 90f, 0f));
+		LandingBeamBillboard beam = GameObject.FindObjectOfType<LandingBeamBillboard>();
 
 		UnityHost.Step(0.25f);
 		Near(new Vector3(1f, 0f, 0f), marker.transform.forward);
 		Assert.Equal(new Vector2(0.5f, 0.75f), fire.GetComponent<Renderer>().material.GetTextureOffset("_MainTex"));
-		Near(new Vector3(1f, 2.5f, 4f), fire.transform.position);
+		Near(new Vector3(1f, 2.5f, 3f), fire.transform.position);
 		Near(new Vector3(1f, 0f, 0f), beam.transform.forward);
 
 		UnityHost.Step(0.15f);

@@ -29,14 +29,14 @@ public class GameModeTests : Fixture
 
 		network.CreateRoom();
 		UnityHost.Step();
-		Assert.False(network.IsInRoom());
+		Assert.False(PhotonNetwork.inRoom);
 		Assert.True(menuManager.menuNotificationPopup.IsOpen);
 
 		menu.menuButtonGameModes[0].TryAutoplay();
 		MenuGameModeFreeRide freeRide = (MenuGameModeFreeRide)menuManager.CurrentMenu;
 		network.CreateRoom();
 		UnityHost.Step();
-		Assert.True(network.IsInRoom());
+		Assert.True(PhotonNetwork.inRoom);
 		freeRide.OnBackClicked();
 		Assert.Same(menu, menuManager.CurrentMenu);
 		menu.OnBackClicked();

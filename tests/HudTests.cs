@@ -128,6 +128,9 @@ public class HudTests : Fixture
 		hud.OnPauseClicked();
 		Assert.True(Global.global.isPaused);
 		Assert.Same(hud.menuPause, menuManager.CurrentMenu);
+		hud.menuPause.OnBackClicked();
+		Assert.False(Global.global.isPaused);
+		Assert.Equal(1f, Time.timeScale);
 
 		hud.ShowDialog("Tip", new List<string> { "Ride on" }, true, "OK", true);
 		((Dialog)menuManager.CurrentMenu).OnLeftButtonClicked();

@@ -13,7 +13,7 @@ public class JoypadTests : Fixture
 
 	static void Touch(TouchPhase phase, float x)
 	{
-		Input.touches = new[] { new Touch(1, new Vector2(x, 300f), phase) };
+		Input.touches = new[] { new Touch(0, new Vector2(x, 300f), phase) };
 		UnityHost.Step();
 	}
 
@@ -37,6 +37,9 @@ public class JoypadTests : Fixture
 		Assert.Equal(0, joypad.button1);
 		Assert.False(joypad.ButtonPushEnd(1));
 
+		Touch(TouchPhase.Began, 200f);
+		Touch(TouchPhase.Ended, 200f);
+		Assert.True(joypad.button3 == 0, "lifting the left thumb leaves button 3 alone: " + joypad.button3 + " last " + joypad.lastButtonPushed);
 		Touch(TouchPhase.Began, 1000f);
 		Assert.True(joypad.ButtonPushStart(3));
 		Assert.Equal(1f, joypad.joyR.magnitude, 3);

@@ -210,8 +210,8 @@ public class JoypadData
 	public int lastButtonPushed;
 	public float lastButtonPressTime;
 	public float timeSinceLastButtonPushed;
-	int fingerIdLeft;
-	int fingerIdRight;
+	int fingerIdLeft = -1;
+	int fingerIdRight = -1;
 	
 	public void Reset()
 	{

@@ -64,11 +64,6 @@ public class NetworkManager : MonoBehaviour, IChatClientListener
 		return PhotonNetwork.connected;
 	}
 
-	public bool IsInRoom()
-	{
-		return PhotonNetwork.inRoom;
-	}
-
 	public bool IsMultiPlayer()
 	{
 		return PhotonNetwork.inRoom && opponentPlayer != null;

@@ -189,11 +189,6 @@ public class GameEnginePlayerAccount<T> : MonoBehaviour where T : GameEnginePlay
 		return loggedIn && !facebookLogin;
 	}
 
-	public bool IsFacebookUser()
-	{
-		return loggedIn && userProfile.IsFacebookAccount();
-	}
-
 	public bool IsReLoginRequired(bool reLogin = true)
 	{
 		bool required = loggedIn && loginSessionDurationInSeconds > 0 && Time.realtimeSinceStartup - loginTime > loginSessionDurationInSeconds;

@@ -35,6 +35,19 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, int> integers = new Dictionary<string, int>();
+		bool playing;
+
+		/// <summary>The host's side: the behaviours on the controller's state machine, as the scene's controller holds them.</summary>
+		public readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+
+		internal override void EngineRefresh()
+		{
+			bool wanted = isActiveAndEnabled;
+			if (wanted && !playing)
+				foreach (StateMachineBehaviour behaviour in behaviours)
+					behaviour.OnStateMachineEnter(this, 0);
+			playing = wanted;
+		}
 
 		public void SetInteger(string name, int value)
 		{
