@@ -136,5 +136,8 @@ public static class Scenes
 			h.prefabChatMessage.gameObject.AddComponent<Button>();
 			Focusable(h.prefabChatMessage, h.prefabChatMessageHeader);
 		});
+		PlayerSkater skater = UnityHost.Create<PlayerSkater>("PlayerSkater", s => s.gameObject.AddComponent<PhotonView>());
+		skater.gameObject.SetActive(false);
+		PhotonNetwork.PrefabCache["PlayerSkater"] = skater.gameObject;
 	}
 }

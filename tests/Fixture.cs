@@ -29,6 +29,23 @@ public abstract class Fixture : IDisposable
 		return GameObject.Find("MenuManager").GetComponent<MenuManagerMainScene>();
 	}
 
+	protected static MenuOnlineChallenges OpenOnline(MenuManagerMainScene menuManager)
+	{
+		MenuGameMode menuGameMode = Menu<MenuGameMode>(menuManager);
+		menuManager.ShowMenu(menuGameMode);
+		menuGameMode.menuButtonGameModes[1].TryAutoplay();
+		return Menu<MenuOnlineChallenges>(menuManager);
+	}
+
+	protected static MenuManagerMainScene LoadMenuAsRank3()
+	{
+		PlayFabServer.titleData["MatchRanking"] = "{\"Rules\":[{\"RankMin\":1,\"RankMax\":5,\"RangeMin\":1,\"RangeMax\":5},{\"RankMin\":6,\"RankMax\":10,\"RangeMin\":6,\"RangeMax\":10}]}";
+		MenuManagerMainScene menuManager = LoadMenu();
+		PlayFabServer.SetStatistic(Account.userProfile.userPlayerAccountID, "XP", 300);
+		Account.Login();
+		return menuManager;
+	}
+
 	protected static T Menu<T>(MenuManager menuManager) where T : Component
 	{
 		return menuManager.transform.Find(typeof(T).Name).GetComponent<T>();

@@ -162,7 +162,5 @@ public class HudTests : Fixture
 		hud.SetInvalidOpponentTime();
 		hud.SetOpponentTime(50);
 		Assert.Equal("0:00", opponent.labelTime.text);
-		hud.ShowSummary();
-		Assert.True(hud.IsMultiplayerSummaryOpen());
 	}
 }

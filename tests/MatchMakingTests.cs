@@ -1,27 +1,9 @@
 using System.Collections.Generic;
-using PlayFab;
 using UnityEngine;
 using Xunit;
 
 public class MatchMakingTests : Fixture
 {
-	static MenuOnlineChallenges OpenOnline(MenuManagerMainScene menuManager)
-	{
-		MenuGameMode menuGameMode = Menu<MenuGameMode>(menuManager);
-		menuManager.ShowMenu(menuGameMode);
-		menuGameMode.menuButtonGameModes[1].TryAutoplay();
-		return Menu<MenuOnlineChallenges>(menuManager);
-	}
-
-	static MenuManagerMainScene LoadMenuAsRank3()
-	{
-		PlayFabServer.titleData["MatchRanking"] = "{\"Rules\":[{\"RankMin\":1,\"RankMax\":5,\"RangeMin\":1,\"RangeMax\":5},{\"RankMin\":6,\"RankMax\":10,\"RangeMin\":6,\"RangeMax\":10}]}";
-		MenuManagerMainScene menuManager = LoadMenu();
-		PlayFabServer.SetStatistic(Account.userProfile.userPlayerAccountID, "XP", 300);
-		Account.Login();
-		return menuManager;
-	}
-
 	[Fact]
 	public void RankRulesSearchTheirRangeThenCreateARoom()
 	{

@@ -22,51 +22,53 @@ public class SynchronizerTests : Fixture
 		PhotonHost.DeliverRPC(opponent, 998, methodName, args);
 	}
 
-	static void SpawnSkater(int actor)
-	{
-		UnityHost.Create<PlayerSkater>("PlayerSkater" + actor, s => s.gameObject.AddComponent<PhotonView>().viewID = actor * 1000 + 1);
-	}
-
 	GameSynchronizer StartMatch()
 	{
-		LoadMenu();
-		Network.Connect();
-		Network.CreateRoom();
+		OpenOnline(LoadMenuAsRank3());
 		opponent = PhotonHost.AddRemotePlayer("Rival", new Dictionary<string, object> { { "PlayFabId", "RIVAL" }, { "Rank", 4 } });
-		SceneManager.LoadScene("LevelPark");
-		SpawnSkater(PhotonNetwork.player.ID);
-		SpawnSkater(opponent.ID);
 		UnityHost.Step();
-		GameSynchronizer synchronizer = Global.global.gameSynchronizer;
-		synchronizer.SendSkipIntro();
+		PhotonHost.Instantiate(opponent, "PlayerSkater");
+		UnityHost.Step();
+		Global.global.hud.menuPrepare.OnSkipClicked();
 		Deliver("OnSkipIntro");
 		UnityHost.Steps(120);
 		Deliver("OnHeartbeat");
 		UnityHost.Steps(80);
 		Deliver("OnPlayerReady");
-		return synchronizer;
+		return Global.global.gameSynchronizer;
 	}
 
 	[Fact]
-	public void BothReadyStartTheMatchOnceAndFinalScoresGiveAWin()
+	public void OnlineMenuStartsTheMatchAndBothFinalScoresShowTheSummary()
 	{
 		GameSynchronizer synchronizer = StartMatch();
 
+		Assert.Equal("LevelPark", SceneManager.GetActiveScene().name);
 		Assert.Single(PhotonHost.sentRPCs.FindAll(name => name == "OnStartMatch"));
 		Assert.True(synchronizer.isMatchRunning);
-		Assert.True(Global.global.game.timerActive);
 		Assert.False(Global.global.hud.playerInfoOpponent.connectIssue.gameObject.activeSelf);
 
 		Global.global.game.score.Value = 5000;
-		Global.global.game.time = 0.01f;
-		UnityHost.Step();
+		UnityHost.Steps(120, 1f);
+		Assert.True(Network.opponentPlayer.hasTurn);
 		Deliver("OnFinalScore", 3000);
 
 		Assert.Equal(MultiplayerResult.Reason.MatchEnd, Result.reason);
-		Assert.True(Result.win);
-		Assert.Equal("Rival", Result.oppponenName);
-		Assert.Equal(3000, Result.opponentScore.Value);
-		Assert.True(Global.global.hud.IsMultiplayerSummaryOpen());
+		MenuSummaryMultiplayer summary = Global.global.hud.menuSummaryMultiplayer;
+		Assert.True(summary.IsOpen);
+		Assert.Equal("5000", summary.previewNodeLocal.labelScore.text);
+		Assert.Equal("Rival", summary.previewNodeOpponent.labelName.text);
+		Assert.Equal("3000", summary.previewNodeOpponent.labelScore.text);
+		Assert.True(summary.previewNodeLocal.labelWinner.gameObject.activeSelf);
+		Assert.False(summary.previewNodeOpponent.labelWinner.gameObject.activeSelf);
+
+		summary.OnBackClicked();
+		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+		GameEngineItemDefinition reward = GameEngineSingleton<Items>.Instance.GetItem("FreeCoinsVideo");
+		reward.rewardConditionType = RewardConditionType.GamesPlayed;
+		reward.rewardShowMessageOnUnlock = true;
+		SceneManager.LoadScene("LevelPark");
+		Assert.Single(Global.global.hud.rewardBubbles);
 	}
 
 	[Fact]
@@ -132,8 +134,7 @@ public class SynchronizerTests : Fixture
 	{
 		GameSynchronizer synchronizer = StartMatch();
 		Game game = Global.global.game;
-		Skateboard board = Network.opponentPlayer.playerSkater.gameObject.AddComponent<Skateboard>();
-		Network.opponentPlayer.playerSkater.skateboard = board;
+		Skateboard board = Network.opponentPlayer.playerSkater.skateboard;
 		Deliver("SetPlayTime", 90);
 		Deliver("OnExtraTime");
 		Assert.Equal("1:40", Global.global.hud.playerInfoOpponent.labelTime.text);

@@ -54,6 +54,11 @@ public class Game : MonoBehaviour, IGameSynchronizerListener
 		{
 			timerActive = true;
 		}
+		else
+		{
+			PhotonNetwork.Instantiate("PlayerSkater", Vector3.zero, Quaternion.identity, 0);
+			Global.global.hud.ShowStartMenu();
+		}
 	}
 
 	public void Update()

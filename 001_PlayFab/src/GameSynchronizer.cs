@@ -199,6 +199,7 @@ public class GameSynchronizer : Photon.PunBehaviour, INetworkManagerListener, IG
 
 		networkManager.LeaveRoom();
 
+		Global.global.hud.UnregisterCallbacks();
 		SceneManager.LoadScene("Menu");
 	}
 

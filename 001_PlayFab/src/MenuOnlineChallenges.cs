@@ -31,4 +31,22 @@ public class MenuOnlineChallenges : Menu
 			matchMaker.Iterate();
 		}
 	}
+
+	public override void OnNetworkRoomJoined()
+	{
+		if (GameEngineSingleton<NetworkManager>.Instance.IsMultiPlayer())
+		{
+			StartGame();
+		}
+	}
+
+	public override void OnNetworkPlayerJoined(NetworkPlayer player)
+	{
+		StartGame();
+	}
+
+	void StartGame()
+	{
+		((MenuManagerMainScene)manager).StartGame(this, GameEngineSingleton<PlayerProfile>.Instance.levelDefinitions[0].sceneName);
+	}
 }

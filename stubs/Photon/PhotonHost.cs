@@ -96,6 +96,11 @@ public static class PhotonHost
 		});
 	}
 
+	public static void Instantiate(PhotonPlayer sender, string prefabName)
+	{
+		PhotonNetwork.Receive(() => PhotonNetwork.Instantiate(prefabName, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity, sender));
+	}
+
 	public static void DropConnection()
 	{
 		if (PhotonNetwork.connected)

@@ -15,6 +15,8 @@ public static class PhotonNetwork
 	internal static ConnectionProtocol protocol = ConnectionProtocol.Udp;
 	private static bool messageQueueRunning = true;
 
+	public static Dictionary<string, GameObject> PrefabCache = new Dictionary<string, GameObject>();
+
 	public static PhotonPlayer player { get; internal set; } = new PhotonPlayer(-1, "");
 	public static Room room { get; internal set; }
 	public static bool connected { get; internal set; }
@@ -177,6 +179,24 @@ public static class PhotonNetwork
 		Send("OnLeftRoom");
 		Send("OnConnectedToMaster");
 		return true;
+	}
+
+	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group)
+	{
+		return Instantiate(prefabName, position, rotation, player);
+	}
+
+	internal static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, PhotonPlayer owner)
+	{
+		GameObject go = UnityEngine.Object.Instantiate(PrefabCache[prefabName], position, rotation);
+		int viewID = owner.ID * MAX_VIEW_IDS + 1;
+		while (PhotonView.Find(viewID) != null)
+		{
+			viewID++;
+		}
+		go.GetComponent<PhotonView>().viewID = viewID;
+		go.SetActive(true);
+		return go;
 	}
 
 	public static void RemoveRPCs(PhotonPlayer targetPlayer)
