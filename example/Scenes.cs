@@ -24,6 +24,11 @@ public static class Scenes
 		return item;
 	}
 
+	static Sprite Blank(string name)
+	{
+		return Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
+	}
+
 	public static void FillPlayerProfile(PlayerProfile profile)
 	{
 		int[] xpRequired = { 0, 100, 250, 500, 1000, 2000 };
@@ -31,14 +36,20 @@ public static class Scenes
 		{
 			profile.rankDefinition.ranks.Add(new Rank { xpRequired = xp });
 		}
-		profile.rankDefinition.leagues.Add(new League { name = "Bronze", rankFrom = 1, rankTo = 3, achievementIndex = 1 });
-		profile.rankDefinition.leagues.Add(new League { name = "Silver", rankFrom = 4, rankTo = 6, achievementIndex = 2 });
+		profile.rankDefinition.leagues.Add(new League { name = "Rookie", rankFrom = 1, rankTo = 3, achievementIndex = 1 });
+		profile.rankDefinition.leagues.Add(new League { name = "Talented", rankFrom = 4, rankTo = 6, achievementIndex = 2 });
 		profile.levelDefinitions.Add(new LevelDefinition { levelName = "Park", sceneName = "LevelPark", lockRankFreeRide = 1, fee = 0 });
 		profile.levelDefinitions.Add(new LevelDefinition { levelName = "Harbour", sceneName = "LevelHarbour", lockRankFreeRide = 1, fee = 60 });
 		profile.levelDefinitions.Add(new LevelDefinition { levelName = "Rooftops", sceneName = "LevelRooftops", lockRankFreeRide = 5, fee = 100 });
-		foreach (string itemID in new[] { "RewardPlayedTutorial", "RewardOpenedRewardsMenu", "FreeCoinsVideo" })
+		foreach (string itemID in new[] { "RewardPlayedTutorial", "RewardOpenedRewardsMenu", "FreeCoinsVideo", "CoinsSmall", "CoinsLarge", "CoinsForCash", "CashSmall", "SpinPremium" })
 		{
 			profile.itemDefinitions.Add(Item(itemID));
+		}
+		profile.skateboardDefinitions.Add(new SkateboardDefinition { itemID = "SkateboardFlame", name = "SkateboardFlame" });
+		profile.characterDefinitions.Add(new CharacterDefinition { itemID = "CharacterPunk", name = "CharacterPunk" });
+		foreach (string country in new[] { "DE", "JP", "US", "GB", "FR" })
+		{
+			profile.countryFlags.flags.Add(new CountryFlags.CountryFlag { code = country, sprite = Blank(country) });
 		}
 		ChatPackDefinition pack = new ChatPackDefinition();
 		pack.itemID = "ChatPackTaunts";
@@ -75,13 +86,13 @@ public static class Scenes
 		header.buttonsHeaderDisabledOfflineMode = new[] { header.buttonLeaderboards, header.buttonFriends, header.buttonWheel, header.buttonMessages };
 		header.rewardPlayedTutorial = GameEngineSingleton<Items>.Instance.GetItem("RewardPlayedTutorial");
 		header.itemFreeCoinsVideo = GameEngineSingleton<Items>.Instance.GetItem("FreeCoinsVideo");
+		header.itemsCoinOffers.Add(header.itemFreeCoinsVideo);
 		header.prefabDialog.gameObject.SetActive(false);
 		MenuGameModeFreeRide menuFreeRide = null;
 		MenuGameMode menuGameMode = UnityHost.Create<MenuGameMode>("MenuGameMode", m =>
 		{
 			m.transform.SetParent(menuManager.transform);
 			m.menuMain = menuManager.menuMain;
-			m.menuHeader = header;
 			m.rewardPlayedTutorial = header.rewardPlayedTutorial;
 			m.rewardOpenedRewardsMenu = GameEngineSingleton<Items>.Instance.GetItem("RewardOpenedRewardsMenu");
 		});
@@ -90,11 +101,9 @@ public static class Scenes
 			m.transform.SetParent(menuManager.transform);
 			m.menuGameModeSelect = menuGameMode;
 			m.scrollViewLevels.content = m.panelLevelNodes;
-			m.prefabPanelLevelNode.gameObject.SetActive(false);
 			m.prefabDialog.gameObject.SetActive(false);
 			m.menuItems = menuManager.menuItems;
 			m.menuMain = menuManager.menuMain;
-			m.menuHeader = header;
 		});
 		Focusable(menuManager.menuFriends.buttonBack, menuManager.menuFriends.buttonAdd, menuManager.menuFriends.prefabFriendEntry.buttonViewProfile);
 		MenuLeaderboard menuLeaderboard = menuManager.menuLeaderboard;
@@ -109,7 +118,23 @@ public static class Scenes
 		MenuOnlineChallenges menuOnline = UnityHost.Create<MenuOnlineChallenges>("MenuOnlineChallenges", m => m.transform.SetParent(menuManager.transform));
 		MenuButtonGameMode buttonOnline = UnityHost.Create<MenuButtonGameMode>("ButtonOnline", b => b.menuToOpen = menuOnline);
 		buttonOnline.transform.SetParent(menuGameMode.transform);
-		menuGameMode.menuButtonGameModes = new[] { button, buttonOnline };
+		MenuButtonGameModeEvents buttonEvents = UnityHost.Create<MenuButtonGameModeEvents>("ButtonEvents", b => b.menuToOpen = null);
+		buttonEvents.transform.SetParent(menuGameMode.transform);
+		menuGameMode.menuButtonGameModes = new MenuButtonGameMode[] { button, buttonOnline, buttonEvents };
+		menuManager.menuNotificationPopup.images.Add(new MenuTitleNewsImages { name = "Welcome", sprite = Blank("Welcome") });
+		menuManager.menuNotificationPopup.sounds.Add(new MenuTitleNewsSounds { name = "Cheer", audioClip = AudioClip.Create("Cheer", 0f) });
+		foreach (Menu menu in menuManager.GetComponentsInChildren<Menu>(true))
+		{
+			if (!(menu is Dialog) && menu.menuHeader != header)
+			{
+				Object.DestroyImmediate(menu.menuHeader.gameObject);
+				menu.menuHeader = header;
+			}
+		}
+		foreach (PanelProfile panel in menuManager.GetComponentsInChildren<PanelProfile>(true))
+		{
+			panel.countryFlags = GameEngineSingleton<PlayerProfile>.Instance.countryFlags;
+		}
 		menuManager.menuStart = menuManager.menuMain;
 	}
 

@@ -17,7 +17,7 @@ public class AccountSessionTests : Fixture
 		Assert.Equal(CloudRegionCode.eu, GameEngineSingleton<NetworkManager>.Instance.connectRegionCode);
 		Assert.Equal(ConnectionProtocol.Tcp, GameEngineSingleton<NetworkManager>.Instance.connectProtocol);
 		Assert.Equal("Guest", GameEngineSingleton<GameEngineAnalytics>.Instance.dimensions[1]);
-		Assert.Equal("Bronze", GameEngineSingleton<GameEngineAnalytics>.Instance.dimensions[2]);
+		Assert.Equal("Rookie", GameEngineSingleton<GameEngineAnalytics>.Instance.dimensions[2]);
 		Assert.Equal(Account.userProfile.userDisplayName, menuManager.menuMain.menuHeader.labelUserName.text);
 
 		Assert.False(Account.IsReLoginRequired(false));

@@ -39,6 +39,7 @@ public class FriendsTests : Fixture
 		Assert.True(menu.panelFacebook.gameObject.activeSelf);
 
 		Add(menu, "Joe");
+		Assert.False(Entries(menu)[0].panelOnline.activeSelf);
 		Add(menu, "Fiona");
 		List<FriendEntry> entries = Entries(menu);
 		Assert.Equal(new[] { "Joe", "Fiona" }, entries.ConvertAll(e => e.labelName.text));

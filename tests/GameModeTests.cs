@@ -14,8 +14,7 @@ public class GameModeTests : Fixture
 		NetworkManager network = GameEngineSingleton<NetworkManager>.Instance;
 		Account.GrantItem(menu.rewardPlayedTutorial);
 		Account.GrantItem(menu.rewardOpenedRewardsMenu);
-		MenuButtonGameModeEvents events = UnityHost.Create<MenuButtonGameModeEvents>("ButtonEvents");
-		menu.menuButtonGameModes = new[] { menu.menuButtonGameModes[0], events };
+		MenuButtonGameModeEvents events = (MenuButtonGameModeEvents)menu.menuButtonGameModes[2];
 		GameEngineSingleton<PlayerProfile>.Instance.returnToMenuAfterGame = "MenuGameModeFreeRide";
 
 		menuManager.ShowMenu(menu);
@@ -75,6 +74,8 @@ public class GameModeTests : Fixture
 		menuManager.ShowMenu(menu);
 
 		Assert.Equal(new[] { false, false, true }, menu.panelLevelNodes.Cast<Transform>().Select(t => t.GetComponent<PanelLevelNode>().isLocked));
+		UnityHost.Step();
+		Assert.Equal(new[] { "FREE", "60", "100" }, menu.panelLevelNodes.Cast<Transform>().Select(t => t.GetComponent<PanelLevelNode>().labelFee.text));
 		menu.scrollViewLevels.ScrollTo(2);
 		Assert.False(menu.buttonNext.interactable);
 		menu.scrollViewLevels.ScrollTo(1);
@@ -88,6 +89,7 @@ public class GameModeTests : Fixture
 		Assert.Equal(40, Account.userProfile.coins);
 
 		menuManager = LoadMenu();
+		Assert.Equal("40", menuManager.menuMain.menuHeader.labelCoins.text);
 		menu = Menu<MenuGameModeFreeRide>(menuManager);
 		menu.OnNextClicked();
 		Assert.Same(menuManager.menuItems, menuManager.CurrentMenu);

@@ -12,7 +12,6 @@ public class HeaderTests : Fixture
 		string id = Account.userProfile.userPlayerAccountID;
 		PlayFabServer.SetStatistic(id, "XP", 175);
 		header.itemFreeCoinsVideo.cooldownSeconds = 3600;
-		header.itemsCoinOffers.Add(header.itemFreeCoinsVideo);
 		header.buttonsHeaderDisabledOfflineMode = new[] { header.buttonFriends };
 		Account.Login();
 		Assert.Equal(Account.userProfile.userDisplayName, header.labelUserName.text);
@@ -54,6 +53,9 @@ public class HeaderTests : Fixture
 		header.OnShopClicked();
 		Assert.Equal("Items", menuManager.menuItems.showPanelItems.storeID);
 		Assert.Same(menuManager.menuItems, menuManager.CurrentMenu);
+		Assert.True(header.IsInvoking("UpdateOffers"));
+		Account.GrantItem(header.rewardPlayedTutorial);
+		Assert.True(header.buttonShop.interactable);
 	}
 
 	[Fact]

@@ -26,15 +26,16 @@ public class LeaderboardTests : Fixture
 	public void DailyLeaderboardShowsRowsRewardsTopPlayerAndCountdown()
 	{
 		MenuManagerMainScene menuManager = LoadMenu();
-		Sprite flag = Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
-		GameEngineSingleton<PlayerProfile>.Instance.countryFlags.flags.Add(new CountryFlags.CountryFlag { code = "DE", sprite = flag });
 		menuManager.menuMain.menuHeader.OnGameCenterClicked();
 		MenuLeaderboard menu = menuManager.menuLeaderboard;
 
-		Assert.Same(menu.tournaments.DailyTournament, menu.activeTournament);
+		Assert.Same(menu.tournaments.LeagueRookie, menu.activeTournament);
+		Assert.Equal(new[] { "1 KickflipKid 450", "2 RailQueen 300" }, Lines(menu).GetRange(0, 2));
+		Assert.False(menuManager.menuMain.menuHeader.buttonLeaderboards.interactable);
+		menu.OnDailyTournamentClicked();
 		Assert.Equal(new[] { "#1 will earn 1000", "#2 will earn 500", "#3 will earn 250" }, new[] { menu.labelRank1.text, menu.labelRank2.text, menu.labelRank3.text });
 		Assert.Equal(new[] { "1 RailQueen 420", "2 KickflipKid 260", "3 SkaterJoe 90", "4 " + Account.userProfile.userDisplayName + " 0" }, Lines(menu));
-		Assert.Same(flag, Rows(menu)[0].imageCountry.sprite);
+		Assert.Equal("DE", Rows(menu)[0].imageCountry.sprite.name);
 		Assert.Equal("6", Rows(menu)[0].rankStatus.labelRank.text);
 		Assert.Equal("Top Player: RailQueen", menu.labelBestPlayer.text);
 		Assert.Matches(@"^Resets in \d\d:\d\d:\d\d$", menu.labelResetTime.text);
@@ -60,7 +61,6 @@ public class LeaderboardTests : Fixture
 	{
 		PlayFabServer.titleData["Tournaments"] = "{\"DailyTournament\":{\"Ranks\":[100,50],\"StatisticName\":\"DailyTournament\"},\"WeeklyTournament\":{\"Ranks\":[5000,2500,1000],\"StatisticName\":\"WeeklyTournament\"},\"LeagueRookie\":{\"Ranks\":[500,250,100],\"StatisticName\":\"LeagueRookie\"}}";
 		MenuManagerMainScene menuManager = LoadMenu();
-		GameEngineSingleton<PlayerProfile>.Instance.rankDefinition.leagues[0].name = "Rookie";
 		menuManager.menuMain.menuHeader.OnGameCenterClicked();
 		MenuLeaderboard menu = menuManager.menuLeaderboard;
 

@@ -14,9 +14,6 @@ public class NotificationTests : Fixture
 	[Fact]
 	public void TitleNewsShowOneByOneAndPerformTheirActions()
 	{
-		PlayerProfile profile = UnityHost.Create<PlayerProfile>("PlayerProfile", Scenes.FillPlayerProfile);
-		profile.itemDefinitions.Add(Scenes.Item("SkateboardFlame"));
-		Object.DontDestroyOnLoad(profile.gameObject);
 		MenuManagerMainScene menuManager = LoadMenu();
 		MenuNotificationPopup popup = menuManager.menuNotificationPopup;
 		popup.layoutContent.padding.top = 10;
@@ -29,6 +26,8 @@ public class NotificationTests : Fixture
 		UnityHost.Step();
 		Assert.Equal("WELCOME", popup.labelTopHeader.text);
 		Assert.Equal("COLLECT 250", popup.labelAction.text);
+		Assert.Equal("Welcome", popup.image.sprite.name);
+		Assert.Contains(popup.sounds[0].audioClip, GameEngineSingleton<GameEngineAudio>.Instance.playedClips);
 		Assert.Equal(20, popup.layoutContent.padding.bottom);
 		popup.OnActionClicked();
 		Assert.Equal(750, Account.userProfile.coins);
@@ -40,6 +39,7 @@ public class NotificationTests : Fixture
 		popup.OnActionClicked();
 		DialogItemPurchased dialog = (DialogItemPurchased)menuManager.CurrentMenu;
 		Assert.Equal("ITEM PURCHASED", dialog.labelHeader.text);
+		Assert.Equal("Flame board", dialog.labelTitle.text);
 		Assert.True(Account.HasItem("SkateboardFlame"));
 		Assert.Equal(0, Account.userProfile.coins);
 		dialog.OnLeftButtonClicked();
@@ -50,6 +50,7 @@ public class NotificationTests : Fixture
 		Assert.Equal(0, popup.layoutContent.padding.bottom);
 		popup.OnBackClicked();
 		Assert.False(popup.IsOpen);
+		Assert.True(menuManager.menuMain.menuHeader.IsInvoking("UpdateOffers"));
 		Assert.False(Account.notifications[2].actionCompleted);
 		Assert.False(Account.HasUnreadMessageCenterNotifications());
 	}
@@ -77,6 +78,10 @@ public class NotificationTests : Fixture
 		Assert.True(reward.actionCompleted);
 
 		PlayFabServer.SetCurrency(Account.userProfile.userPlayerAccountID, "CA", 0);
+		GameEnginePlayerAccountNotification buy = new GameEnginePlayerAccountNotification { Action = "PurchaseItem", StoreItem = Account.GetStore("Items").GetItem("ChatPackTaunts") };
+		Show(menuManager, buy);
+		popup.OnActionClicked();
+		Assert.False(buy.actionCompleted);
 		Show(menuManager, new GameEnginePlayerAccountNotification { Action = "PurchaseItem", PurchaseOpenStoreId = "Items", StoreItem = Account.GetStore("Items").GetItem("ChatPackTaunts") });
 		popup.OnActionClicked();
 		Assert.Equal("Insufficient funds", shop.shopPanelCurrency.labelMessage.text);

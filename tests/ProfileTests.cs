@@ -32,7 +32,7 @@ public class ProfileTests : Fixture
 		Assert.True(popup.IsOpen && panel.gameObject.activeSelf && panel.panelProfile.gameObject.activeSelf && !panel.panelLoading.gameObject.activeSelf);
 		Assert.Equal("Ramp", panel.labelUserName.text);
 		Assert.Equal("ID: " + ramp, panel.labelPlayerAccountID.text);
-		Assert.Equal("League: Bronze", panel.labelLeague.text);
+		Assert.Equal("League: Rookie", panel.labelLeague.text);
 		Assert.Equal("50 / 250", panel.labelXP.text);
 		Assert.Equal(96f * 0.2f, panel.xpBarFill.rect.width, 3);
 		Assert.True(panel.labelCoins.gameObject.activeSelf);
@@ -40,19 +40,17 @@ public class ProfileTests : Fixture
 		Assert.Equal("3 of 4 (75%)", panel.labelWonGames.text);
 		Assert.Equal(1500.ToString("N0"), panel.labelWonCoins.text);
 		Assert.Equal("3", panel.labelWonTournaments.text);
-		Assert.False(panel.imageCountry.gameObject.activeSelf);
+		Assert.Equal("FR", panel.imageCountry.sprite.name);
 
-		Sprite flag = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
-		panel.countryFlags.flags.Add(new CountryFlags.CountryFlag { code = "US", sprite = flag });
 		menuManager.ShowMenu(menuManager.menuMain);
 		popup.playerID = joe;
 		menuManager.PushMenu(popup);
 		Assert.Equal("Joe", panel.labelUserName.text);
-		Assert.Equal("League: Silver", panel.labelLeague.text);
+		Assert.Equal("League: Talented", panel.labelLeague.text);
 		Assert.Equal("200 / 1000", panel.labelXP.text);
 		Assert.False(panel.labelCoins.gameObject.activeSelf);
 		Assert.True(panel.imageCountry.gameObject.activeSelf);
-		Assert.Same(flag, panel.imageCountry.sprite);
+		Assert.Equal("US", panel.imageCountry.sprite.name);
 		Assert.Equal("Ramp", Account.userProfile.userDisplayName);
 	}
 

@@ -42,9 +42,7 @@ public class ResultViewTests : Fixture
 	{
 		LoadMenu();
 		PlayerProfile profile = GameEngineSingleton<PlayerProfile>.Instance;
-		Sprite flag = Blank();
 		profile.rankDefinition.leagues[1].sprite = Blank();
-		profile.countryFlags.flags.Add(new CountryFlags.CountryFlag { code = "DE", sprite = flag });
 		profile.multiplayerResult = new MultiplayerResult(MultiplayerResult.Reason.GiveUpOpponent, null, null, 5000, 3000);
 		profile.multiplayerResult.oppponenName = "RailQueen";
 		profile.multiplayerResult.opponentRank = 5;
@@ -61,7 +59,7 @@ public class ResultViewTests : Fixture
 		Assert.Same(profile.rankDefinition.leagues[1].sprite, opponent.rankStatus.imageLeague.sprite);
 		Assert.Equal("3000 (retired)", opponent.labelScore.text);
 		Assert.True(opponent.panelScore.gameObject.activeSelf);
-		Assert.Same(flag, opponent.imageCountry.sprite);
+		Assert.Equal("DE", opponent.imageCountry.sprite.name);
 		Assert.Same(profile.multiplayerResult.opponentProfileImage, opponent.imagePreview.sprite);
 		Assert.Equal(Account.userProfile.userDisplayName, local.labelName.text);
 		Assert.Equal("5000", local.labelScore.text);

@@ -15,7 +15,6 @@ public class SpinTests : Fixture
 		Assert.Equal(50, free.Pies[0].Value);
 		Assert.True(free.VideoSpinAvailable);
 
-		GameEngineSingleton<Items>.Instance.AddItem(Scenes.Item("SpinPremium"));
 		Account.UpdateStores();
 		Account.PurchaseItem(Account.GetStore("Items").GetItem("SpinPremium"), null, null);
 		Assert.True(Account.spinConfigurations.Premium.Premium);

@@ -12,6 +12,11 @@ public class FriendEntry : MonoBehaviour
 	public Button buttonRemove;
 	public GameEngineChatFriend chatFriend;
 
+	public void Start()
+	{
+		UpdateOnlineStatus();
+	}
+
 	public void UpdateProfile()
 	{
 		GameEngineSingleton<PlayerAccount>.Instance.LoadProfile(playerID, delegate(PlayerAccountProfile profile)

@@ -97,6 +97,10 @@ public class Menu : MonoBehaviour, INetworkManagerListener
 		if (menuHeader != null)
 		{
 			menuHeader.OnMenuClose();
+			if (manager != null && manager.CurrentMenu != null && manager.CurrentMenu.menuHeader == menuHeader)
+			{
+				menuHeader.OnMenuOpen();
+			}
 		}
 		if (onClose != null)
 		{

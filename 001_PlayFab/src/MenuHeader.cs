@@ -154,12 +154,16 @@ public class MenuHeader : MonoBehaviour {
                 button.colors = colorButton;
             }        
             // Online, the shop stays greyed out until the tutorial reward is unlocked, even in the
-            // offline cache; nothing here re-enables it otherwise.
+            // offline cache, and is enabled again once it is.
             if (rewardPlayedTutorial.unlockedOrOfflineCacheUnlocked == false) {
                 colorButton = buttonShop.colors;
                 colorButton.normalColor = new Color(0.57f, 0.57f, 0.57f, 1f);
                 colorButton.disabledColor = new Color(0.57f, 0.57f, 0.57f, 1f);                    
                 buttonShop.interactable = false;
+                buttonShop.colors = colorButton;
+            }
+            else {
+                buttonShop.interactable = true;
                 buttonShop.colors = colorButton;
             }
         }                      

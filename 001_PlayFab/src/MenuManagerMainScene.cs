@@ -30,6 +30,7 @@ public class MenuManagerMainScene : MenuManager
 			}
 		}
 		base.Start();
+		menuMain.menuHeader.UpdateHeader();
 		if (first != null)
 		{
 			ShowMenu(first);

@@ -416,14 +416,19 @@ public class MenuNotificationPopup : Menu {
 					
 				}, null, null);
 
+				notification.MarkComplete(true);
+
 			}
 			else {
 
+				// A direct purchase marks the notification complete once it succeeds, and not done
+				// when it fails.
 				ShowSpinner(null, -1);
 				GameEngineSingleton<PlayerAccount>.Instance.PurchaseItem(notification.StoreItem, delegate(GameEnginePurchaseItemResult result) {
 
 					HideSpinner();
 					menuManager.PopMenu(true);
+					notification.MarkComplete(true);
 
 					// The confirmation dialog shows the original item when there is one, matching
 					// the contents shown in the popup.
@@ -442,14 +447,11 @@ public class MenuNotificationPopup : Menu {
 
 					menuManager.PopMenu(true);
 					HideSpinner();
+					notification.MarkComplete(false);
 
 				});
 
 			}
-
-			// The notification is marked complete right away, before the asynchronous purchase
-			// reports success or failure.
-			notification.MarkComplete(true);
 
 		}
 		else if(notification.Action == "LinkToFacebook") {

@@ -481,6 +481,7 @@ public class GameEnginePlayerAccount<T> : MonoBehaviour where T : GameEnginePlay
 			GameEngineItemDefinition definition = FindItem(item.ItemId);
 			if (definition != null)
 			{
+				definition.itemName = item.DisplayName;
 				definition.bundledVirtualCurrencies = item.Bundle != null && item.Bundle.BundledVirtualCurrencies != null ? new Dictionary<string, uint>(item.Bundle.BundledVirtualCurrencies) : new Dictionary<string, uint>();
 			}
 		}
