@@ -18,6 +18,7 @@ public static class Program
 
 	public static int Main()
 	{
+		UnityEngine.Random.InitState(1);
 		Scenes.Register();
 		SceneManager.LoadScene("Menu");
 		UnityHost.Steps(3);
@@ -37,7 +38,7 @@ public static class Program
 		foreach (Transform node in menuFreeRide.panelLevelNodes)
 		{
 			PanelLevelNode level = node.GetComponent<PanelLevelNode>();
-			Console.WriteLine("Free ride level: " + level.levelDefinition.levelName + ", fee " + level.levelDefinition.fee + (level.isLocked ? ", locked" : ""));
+			Console.WriteLine("Free ride level: " + level.labelName.text + ", fee " + level.labelFee.text + (level.panelLock.activeSelf ? ", locked " + level.labelLock.text : ""));
 		}
 		menuFreeRide.scrollViewLevels.ScrollTo(1);
 		Console.WriteLine("Selected: " + menuFreeRide.levelSelected.levelName + ", Next enabled: " + menuFreeRide.buttonNext.interactable);
@@ -53,6 +54,7 @@ public static class Program
 		hud.OnBackToMenu(null);
 		UnityHost.Step();
 		Console.WriteLine("Scene: " + SceneManager.GetActiveScene().name + ", menu " + MenuManager().CurrentMenu.name);
+		ShowHeader(MenuManager().menuMain.menuHeader);
 
 		menuManager = MenuManager();
 		menuGameMode = menuManager.transform.Find("MenuGameMode").GetComponent<MenuGameMode>();
