@@ -50,6 +50,7 @@ public class LeaderboardTests : Fixture
 		menu.menuProfilePopup.OnBackClicked();
 
 		menu.OnBackClicked();
+		Assert.True(menuManager.menuMain.menuHeader.buttonLeaderboards.interactable);
 		menu.nextReset = DateTime.UtcNow.AddHours(5);
 		UnityHost.Step(0.6f);
 		Assert.False(menu.IsOpen);

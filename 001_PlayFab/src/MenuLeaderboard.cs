@@ -152,6 +152,7 @@ public class MenuLeaderboard : Menu
 		base.OnMenuClose();
 		// Stops the half-second countdown started in OnMenuOpen.
 		base.CancelInvoke("UpdateTime");
+		this.menuHeader.UpdateHeader();
 	}
 
 	public override void OnMenuOpen()
