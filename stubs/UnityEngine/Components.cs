@@ -37,7 +37,7 @@ namespace UnityEngine
 		readonly Dictionary<string, int> integers = new Dictionary<string, int>();
 		bool playing;
 
-		/// <summary>The host's side: the behaviours on the controller's state machine, as the scene's controller holds them.</summary>
+		// The host's side: the behaviours on the controller's state machine, as the scene's controller holds them.
 		public readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
 
 		internal override void EngineRefresh()
