@@ -33,8 +33,9 @@ public abstract class Fixture : IDisposable
 	{
 		MenuGameMode menuGameMode = Menu<MenuGameMode>(menuManager);
 		menuManager.ShowMenu(menuGameMode);
+		MenuOnlineChallenges menuOnline = Menu<MenuOnlineChallenges>(menuManager);
 		menuGameMode.menuButtonGameModes[1].TryAutoplay();
-		return Menu<MenuOnlineChallenges>(menuManager);
+		return menuOnline;
 	}
 
 	protected static MenuManagerMainScene LoadMenuAsRank3()

@@ -47,9 +47,13 @@ public class SynchronizerTests : Fixture
 		Assert.Single(PhotonHost.sentRPCs.FindAll(name => name == "OnStartMatch"));
 		Assert.True(synchronizer.isMatchRunning);
 		Assert.False(Global.global.hud.playerInfoOpponent.connectIssue.gameObject.activeSelf);
+		int heartbeats = PhotonHost.sentRPCs.FindAll(name => name == "OnHeartbeat").Count;
+		Assert.InRange(heartbeats, 3, 5);
+		Assert.Contains("OnSetTurn", PhotonHost.bufferedRPCs);
 
 		Global.global.game.score.Value = 5000;
 		UnityHost.Steps(120, 1f);
+		Assert.Equal(heartbeats, PhotonHost.sentRPCs.FindAll(name => name == "OnHeartbeat").Count);
 		Assert.True(Network.opponentPlayer.hasTurn);
 		Deliver("OnFinalScore", 3000);
 
@@ -69,6 +73,44 @@ public class SynchronizerTests : Fixture
 		reward.rewardShowMessageOnUnlock = true;
 		SceneManager.LoadScene("LevelPark");
 		Assert.Single(Global.global.hud.rewardBubbles);
+	}
+
+	[Fact]
+	public void JoiningDeviceTakesItsTurnsFromTheMaster()
+	{
+		MenuManagerMainScene menuManager = LoadMenuAsRank3();
+		opponent = PhotonHost.SeedRoom("RivalRoom", new Dictionary<string, object> { { "C0", 4 } }, "Rival", new Dictionary<string, object> { { "PlayFabId", "RIVAL" }, { "Rank", 4 } });
+		OpenOnline(menuManager);
+		UnityHost.Step();
+		PhotonHost.Instantiate(opponent, "PlayerSkater");
+		UnityHost.Step();
+		Assert.Equal("LevelPark", SceneManager.GetActiveScene().name);
+		Assert.False(PhotonNetwork.player.IsMasterClient);
+		PhotonHost.DeliverRPC(opponent, Network.opponentPlayer.playerSkater.GetComponent<PhotonView>().viewID, "OnSetTurn", true);
+		PhotonHost.DeliverRPC(opponent, Network.localPlayer.playerSkater.GetComponent<PhotonView>().viewID, "OnSetTurn", false);
+		Global.global.hud.menuPrepare.OnSkipClicked();
+		Deliver("OnSkipIntro");
+		Deliver("OnStartCountdown");
+		UnityHost.Steps(200);
+		Deliver("OnStartMatch");
+
+		Game game = Global.global.game;
+		Assert.False(Network.localPlayer.hasTurn);
+		Assert.True(Network.opponentPlayer.hasTurn);
+		UnityHost.Steps(5, 1f);
+		Assert.Equal(120f, game.time);
+
+		Deliver("OnChangeTurn");
+		Assert.True(Network.localPlayer.hasTurn);
+		Assert.False(Network.opponentPlayer.hasTurn);
+		UnityHost.Steps(5, 1f);
+		Assert.Equal(115f, game.time);
+
+		Global.global.gameSynchronizer.RequestTurnChange();
+		Assert.Contains("OnRequestTurnChange", PhotonHost.sentRPCs);
+		Deliver("OnChangeTurn");
+		Assert.False(Network.localPlayer.hasTurn);
+		Assert.True(Network.opponentPlayer.hasTurn);
 	}
 
 	[Fact]

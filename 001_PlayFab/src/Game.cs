@@ -32,6 +32,7 @@ public class Game : MonoBehaviour, IGameSynchronizerListener
 	public bool railCollidePlaying;
 
 	private int lastSentTime = -1;
+	private float heartbeatTime;
 
 	public static void SetPause(bool pause)
 	{
@@ -64,6 +65,7 @@ public class Game : MonoBehaviour, IGameSynchronizerListener
 	public void Update()
 	{
 		deltaTime = paused ? 0f : Time.deltaTime;
+		SendHeartbeat();
 		if (!timerActive || !HasTurn())
 		{
 			return;
@@ -101,6 +103,22 @@ public class Game : MonoBehaviour, IGameSynchronizerListener
 		if (Global.global != null && Global.global.gameSynchronizer != null && !Global.global.gameSynchronizer.listeners.Contains(this))
 		{
 			Global.global.gameSynchronizer.listeners.Add(this);
+		}
+	}
+
+	private void SendHeartbeat()
+	{
+		NetworkManager networkManager = GameEngineSingleton<NetworkManager>.Instance;
+		GameSynchronizer gameSynchronizer = Global.global != null ? Global.global.gameSynchronizer : null;
+		if (gameSynchronizer == null || gameSynchronizer.isMatchRunning || !networkManager.IsMultiPlayer() || !networkManager.localPlayer.skippedIntro)
+		{
+			return;
+		}
+		heartbeatTime -= Time.deltaTime;
+		if (heartbeatTime <= 0f)
+		{
+			heartbeatTime = 1f;
+			gameSynchronizer.SendHeartbeat();
 		}
 	}
 

@@ -19,10 +19,16 @@ public class PlayerSkater : MonoBehaviour
 
 	public void ChangeTurn()
 	{
-		SetTurn(!hasTurn);
+		OnSetTurn(!hasTurn);
 	}
 
 	public void SetTurn(bool hasTurn)
+	{
+		GetComponent<PhotonView>().RPC("OnSetTurn", PhotonTargets.AllBuffered, hasTurn);
+	}
+
+	[PunRPC]
+	public void OnSetTurn(bool hasTurn)
 	{
 		this.hasTurn = hasTurn;
 		NetworkManager networkManager = GameEngineSingleton<NetworkManager>.Instance;

@@ -48,6 +48,12 @@ public static class PhotonHost
 		PhotonNetwork.rooms.Add(new Room(name, 2, properties, customProperties == null ? null : customProperties.Keys));
 	}
 
+	public static PhotonPlayer SeedRoom(string name, Dictionary<string, object> customProperties, string masterNickName, Dictionary<string, object> masterProperties)
+	{
+		SeedRoom(name, customProperties);
+		return PhotonNetwork.FindRoom(name).Add(masterNickName, ToHashtable(masterProperties));
+	}
+
 	public static PhotonPlayer AddRemotePlayer(string nickName, Dictionary<string, object> properties)
 	{
 		Room room = PhotonNetwork.room;
