@@ -32,6 +32,9 @@ public class EngineScriptTests : Fixture
 		Assert.Equal(10, picks().Count);
 		stick.isSad = true;
 		Assert.Equal(new HashSet<int> { 1, 8, 9 }, picks());
+		stick.isSad = false;
+		((IdleStateMachineBehaviour)animator.behaviours[0]).states = new[] { 3, 7 };
+		Assert.Equal(new HashSet<int> { 3, 7 }, picks());
 
 		Marker marker = GameObject.FindObjectOfType<Marker>();
 		GhostFire fire = GameObject.FindObjectOfType<GhostFire>();

@@ -59,8 +59,12 @@ public class EventTests : Fixture
 		Assert.Equal(new[] { 20, 560, 0, 0 }, new[] { Account.userProfile.xp, Account.userProfile.coins, Account.userProfile.winsTotal, Account.userProfile.losesTotal });
 		Finish(MultiplayerResult.Reason.MatchEnd, 1000, 3000);
 		Assert.Equal(new[] { 40, 560, 1 }, new[] { Account.userProfile.xp, Account.userProfile.coins, Account.userProfile.losesTotal });
+		Assert.Same(store, Account.GetStore("Items"));
+		PlayFabServer.SetStatistic(Account.userProfile.userPlayerAccountID, "XP", 90);
+		Account.Login();
+		store = Account.GetStore("Items");
 		Finish(MultiplayerResult.Reason.GiveUpLocal, 3000, 1000);
-		Assert.Equal(new[] { 40, 560, 2 }, new[] { Account.userProfile.xp, Account.userProfile.coins, Account.userProfile.losesTotal });
+		Assert.Equal(new[] { 90, 560, 2 }, new[] { Account.userProfile.xp, Account.userProfile.coins, Account.userProfile.losesTotal });
 		Assert.Same(store, Account.GetStore("Items"));
 		Assert.Equal(new[] { 1 }, GameEngineSingleton<GameEngineGameCenter>.Instance.unlockedAchievements);
 

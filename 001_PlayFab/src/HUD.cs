@@ -269,11 +269,11 @@ public class HUD : MonoBehaviour
   private bool allowConnectIssue;
 
   /// <summary>
-  /// While allowConnectIssue is false, hide requests are ignored, so a shown indicator stays shown.
+  /// While allowConnectIssue is false, show requests are ignored.
   /// </summary>
   public void ShowOpponentConnectionIssue(bool show = true)
   {
-    if (!show && !allowConnectIssue)
+    if (show && !allowConnectIssue)
       return;
 
     // Start the blinking loop dialog
@@ -283,11 +283,9 @@ public class HUD : MonoBehaviour
       playerInfoOpponent.labelTime.gameObject.SetActive(!show);
       CancelInvoke("BlinkConnectionIssue");
       showingConnectIssues = show;
+      if (show)
+        InvokeRepeating("BlinkConnectionIssue", 1f, 1f);
     }
-    // A show request while already showing does not cancel the running blink, so InvokeRepeating
-    // can be scheduled more than once.
-    if (show)
-      InvokeRepeating("BlinkConnectionIssue", 1f, 1f);
   }
 
   private void BlinkConnectionIssue()

@@ -16,7 +16,7 @@ public class IdleStateMachineBehaviour : StateMachineBehaviour
       animator.SetInteger(parameterName, Random.value < 0.25f ? 1 : Random.value < 0.5f ? 8 : 9);
       return;
     }
-    // Otherwise any index into states is picked with equal chance.
-    animator.SetInteger(parameterName, Random.Range(0, states.Length));
+    // Otherwise any of the states is picked with equal chance.
+    animator.SetInteger(parameterName, states[Random.Range(0, states.Length)]);
   }
 }

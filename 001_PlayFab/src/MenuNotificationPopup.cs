@@ -153,6 +153,7 @@ public class MenuNotificationPopup : Menu {
 			if(notification.ShowOriginalPrice && notification.StoreItemOriginal != null) {
 
 				panelActionDesc.gameObject.SetActive(true);
+				labelActionDesc.gameObject.SetActive(true);
 
 				labelActionDesc.text = notification.StoreItemOriginal.prices.purchasePrice.ToString("N0");
 

@@ -181,6 +181,11 @@ public class PlayerAccount : GameEnginePlayerAccount<PlayerAccount>
 			result = 0;
 		}
 		
+        if (multiplayerResult.xpLoss)
+        {
+        	xp = 0;
+        }
+		
 		bool rankedUp = false;
         RankInfo lastRankInfo = GameEngineSingleton<PlayerProfile>.Instance.rankDefinition.GetRankInfo(GameEngineSingleton<PlayerAccount>.Instance.userProfile.xp); 
         RankInfo rankInfo = GameEngineSingleton<PlayerProfile>.Instance.rankDefinition.GetRankInfo(GameEngineSingleton<PlayerAccount>.Instance.userProfile.xp + xp);
@@ -188,11 +193,6 @@ public class PlayerAccount : GameEnginePlayerAccount<PlayerAccount>
         if (lastRankInfo.rank != rankInfo.rank)
         {
         	rankedUp = true;
-        }
-        
-        if (multiplayerResult.xpLoss)
-        {
-        	xp = 0;
         }
 		
 		
