@@ -21,8 +21,8 @@ public class MultiplayerResult
 	public string country;
 	public SecureInt score;
 
-	public string oppponenName;
-	public string oponnentPlayerID;
+	public string opponentName;
+	public string opponentPlayerID;
 	public int opponentRank;
 	public Sprite opponentProfileImage;
 	public string opponentCountry;
@@ -79,8 +79,8 @@ public class MultiplayerResult
 
 		if (opponentPlayer != null)
 		{
-			oppponenName = opponentPlayer.name;
-			oponnentPlayerID = opponentPlayer.playFabId;
+			opponentName = opponentPlayer.name;
+			opponentPlayerID = opponentPlayer.playFabId;
 			opponentRank = opponentPlayer.rank;
 			opponentProfileImage = opponentPlayer.profileImage;
 			opponentCountry = opponentPlayer.country;

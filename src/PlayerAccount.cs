@@ -211,8 +211,8 @@ public class PlayerAccount : GameEnginePlayerAccount<PlayerAccount>
 			{ @"LastLeague", lastRankInfo.league.name },
             { @"League", rankInfo.league.name },
 			{ @"XPLoss", multiplayerResult.xpLoss },
-			{ @"OpponentName", multiplayerResult.oppponenName },
-			{ @"OpponentID", multiplayerResult.oponnentPlayerID },
+			{ @"OpponentName", multiplayerResult.opponentName },
+			{ @"OpponentID", multiplayerResult.opponentPlayerID },
 			{ @"OpponentCountry", multiplayerResult.opponentCountry },
 			{ @"OpponentAvatar", multiplayerResult.opponentAvatarURL },
 		    { @"EventReason", GameEngineSingleton<PlayerProfile>.Instance.selectedEventReason.ToString() }

@@ -78,7 +78,7 @@ public class PlayerMatchPreviewNode : MonoBehaviour
 				scoreText += " (retired)";
 			}
 			
-			Set (mr.oppponenName, mr.opponentRank, mr.opponentProfileImage, mr.opponentCountry, scoreText);
+			Set (mr.opponentName, mr.opponentRank, mr.opponentProfileImage, mr.opponentCountry, scoreText);
 		} 
 		else 
 		{

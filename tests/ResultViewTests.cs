@@ -44,7 +44,7 @@ public class ResultViewTests : Fixture
 		PlayerProfile profile = GameEngineSingleton<PlayerProfile>.Instance;
 		profile.rankDefinition.leagues[1].sprite = Blank();
 		profile.multiplayerResult = new MultiplayerResult(MultiplayerResult.Reason.GiveUpOpponent, null, null, 5000, 3000);
-		profile.multiplayerResult.oppponenName = "RailQueen";
+		profile.multiplayerResult.opponentName = "RailQueen";
 		profile.multiplayerResult.opponentRank = 5;
 		profile.multiplayerResult.opponentCountry = "DE";
 		profile.multiplayerResult.opponentProfileImage = Blank();
