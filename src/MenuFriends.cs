@@ -42,10 +42,6 @@ public class MenuFriends : Menu
 
 	public Text textNoFriends;
 
-	public MenuFriends()
-	{
-	}
-
 	public override void Awake()
 	{
 		base.Awake();
@@ -72,51 +68,46 @@ public class MenuFriends : Menu
 		this.ShowSpinner(null, -1f);
 		GameEngineSingleton<PlayerAccount>.Instance.GetFriendsList((GameEnginePlayerAccountFriendsListResults result) => {
 			// Counts the entries returned; zero keeps the empty-list hint visible below.
-			int i = 0;
+			int friendCount = 0;
 			this.HideSpinner();
-			using (List<GameEnginePlayerAccountFriendsListEntry>.Enumerator enumerator = result.entries.GetEnumerator())
+			foreach (GameEnginePlayerAccountFriendsListEntry entry in result.entries)
 			{
-				while (enumerator.MoveNext())
+				friendCount++;
+				FriendEntry friendEntry = UnityEngine.Object.Instantiate<GameObject>(this.prefabFriendEntry.gameObject, Vector3.zero, Quaternion.identity).GetComponent<FriendEntry>();
+				friendEntry.facebookID = entry.facebookID;
+				friendEntry.playerID = entry.playerID;
+				friendEntry.labelName.text = string.Concat(string.Empty, entry.userDisplayName);
+				friendEntry.transform.SetParent(this.scrollRect.content, false);
+				friendEntry.chatFriend = GameEngineSingleton<NetworkManager>.Instance.AddChatFriend(friendEntry.playerID);
+				friendEntry.UpdateProfile();
+				friendEntry.buttonViewProfile.onClick.AddListener(() => {
+					GameEngineSingleton<GameEngineAudio>.Instance.Click(false);
+					this.menuProfilePopup.playerID = entry.playerID;
+					this.menuManager.PushMenu(this.menuProfilePopup, null, null, null, null);
+				});
+				// Only friends without a Facebook ID get a working Remove button; for
+				// Facebook-linked friends it is hidden.
+				if (string.IsNullOrEmpty(friendEntry.facebookID))
 				{
-					GameEnginePlayerAccountFriendsListEntry gameEnginePlayerAccountFriendsListEntry = enumerator.Current;
-					FriendEntry component = null;
-					i++;
-					component = UnityEngine.Object.Instantiate<GameObject>(this.prefabFriendEntry.gameObject, Vector3.zero, Quaternion.identity).GetComponent<FriendEntry>();
-					component.facebookID = gameEnginePlayerAccountFriendsListEntry.facebookID;
-					component.playerID = gameEnginePlayerAccountFriendsListEntry.playerID;
-					component.labelName.text = string.Concat(string.Empty, gameEnginePlayerAccountFriendsListEntry.userDisplayName);
-					component.transform.SetParent(this.scrollRect.content, false);
-					component.chatFriend = GameEngineSingleton<NetworkManager>.Instance.AddChatFriend(component.playerID);
-					component.UpdateProfile();
-					component.buttonViewProfile.onClick.AddListener(() => {
+					friendEntry.buttonRemove.onClick.AddListener(() => {
 						GameEngineSingleton<GameEngineAudio>.Instance.Click(false);
-						this.menuProfilePopup.playerID = gameEnginePlayerAccountFriendsListEntry.playerID;
-						this.menuManager.PushMenu(this.menuProfilePopup, null, null, null, null);
-					});
-					// Only friends without a Facebook ID get a working Remove button; for
-					// Facebook-linked friends it is hidden.
-					if (string.IsNullOrEmpty(component.facebookID))
-					{
-						component.buttonRemove.onClick.AddListener(() => {
-							GameEngineSingleton<GameEngineAudio>.Instance.Click(false);
-							this.ShowSpinner(null, -1f);
-							// Success and failure both rebuild, so the list shows the server's
-							// state whichever way the call ends.
-							GameEngineSingleton<PlayerAccount>.Instance.RemoveFriend(component.playerID, () => {
-								this.HideSpinner();
-								this.Rebuild();
-							}, (PlayFab.PlayFabError error) => {
-								this.HideSpinner();
-								this.Rebuild();
-							});
+						this.ShowSpinner(null, -1f);
+						// Success and failure both rebuild, so the list shows the server's
+						// state whichever way the call ends.
+						GameEngineSingleton<PlayerAccount>.Instance.RemoveFriend(friendEntry.playerID, () => {
+							this.HideSpinner();
+							this.Rebuild();
+						}, (PlayFab.PlayFabError error) => {
+							this.HideSpinner();
+							this.Rebuild();
 						});
-					}
-					else
-					{
-						component.buttonRemove.gameObject.SetActive(false);
-					}
-					component.UpdateProfile();
+					});
 				}
+				else
+				{
+					friendEntry.buttonRemove.gameObject.SetActive(false);
+				}
+				friendEntry.UpdateProfile();
 			}
 			// The first entry is linked up to Back and the last entry down to Add, so navigation
 			// runs Back, entries, Add.
@@ -136,7 +127,7 @@ public class MenuFriends : Menu
 			this.scrollView.Reset();
 			Canvas.ForceUpdateCanvases();
 			this.scrollView.verticalNormalizedPosition = 1f;
-			if (i == 0)
+			if (friendCount == 0)
 			{
 				this.textNoFriends.text = "ADD OR INVITE FRIENDS FIRST TO CHALLENGE THEM DIRECTLY IN ANY EVENT";
 			}
@@ -168,9 +159,9 @@ public class MenuFriends : Menu
 	{
 		// Every child of the content is expected to carry a FriendEntry, as Rebuild only adds
 		// those.
-		foreach (Transform transforms in this.scrollRect.content)
+		foreach (Transform child in this.scrollRect.content)
 		{
-			transforms.GetComponent<FriendEntry>().UpdateOnlineStatus();
+			child.GetComponent<FriendEntry>().UpdateOnlineStatus();
 		}
 	}
 
@@ -226,7 +217,7 @@ public class MenuFriends : Menu
 		});
 	}
 
-	public void OnApplicationPause(Boolean pause)
+	public void OnApplicationPause(bool pause)
 	{
 
 	}

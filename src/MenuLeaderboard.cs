@@ -47,10 +47,6 @@ public class MenuLeaderboard : Menu
 
 	public DateTime? nextReset;
 
-	public MenuLeaderboard()
-	{
-	}
-
 	public override void Awake()
 	{
 		base.Awake();
@@ -59,10 +55,9 @@ public class MenuLeaderboard : Menu
 
 	public virtual void Rebuild()
 	{
-		DateTime? nullable = null;
 		// Clearing nextReset stops the repeating countdown from showing the previous tournament's
 		// time while the new one loads.
-		this.nextReset = nullable;
+		this.nextReset = null;
 		this.labelResetTime.text = string.Empty;
 		// Tournaments are matched by reference against the title data. Anything that is neither
 		// daily nor weekly is highlighted as the league tab.
@@ -96,15 +91,9 @@ public class MenuLeaderboard : Menu
 		// not shown.
 		if (this.activeTournament.Ranks != null && this.activeTournament.Ranks.Length >= 3)
 		{
-			Text text = this.labelRank1;
-			object[] rank1Prefix = new object[] { this.activeTournament.Ranks[0] };
-			text.text = string.Concat("#1 will earn ", string.Concat(rank1Prefix));
-			Text text1 = this.labelRank2;
-			object[] rank2Prefix = new object[] { this.activeTournament.Ranks[1] };
-			text1.text = string.Concat("#2 will earn ", string.Concat(rank2Prefix));
-			Text text2 = this.labelRank3;
-			object[] rank3Prefix = new object[] { this.activeTournament.Ranks[2] };
-			text2.text = string.Concat("#3 will earn ", string.Concat(rank3Prefix));
+			this.labelRank1.text = string.Concat("#1 will earn ", this.activeTournament.Ranks[0]);
+			this.labelRank2.text = string.Concat("#2 will earn ", this.activeTournament.Ranks[1]);
+			this.labelRank3.text = string.Concat("#3 will earn ", this.activeTournament.Ranks[2]);
 			this.labelRank1.gameObject.SetActive(true);
 			this.labelRank2.gameObject.SetActive(true);
 			this.labelRank3.gameObject.SetActive(true);
@@ -114,24 +103,18 @@ public class MenuLeaderboard : Menu
 		// until the data arrives.
 		this.UpdateTime();
 		this.ShowSpinner(null, -1f);
-		PanelLeaderboard panelLeaderboard = this.panelLeaderboard;
-		string statisticName = this.activeTournament.StatisticName;
-		Action unityAction = () => {
+		this.panelLeaderboard.UpdateLeaderboard(this, this.activeTournament.StatisticName, null, () => {
 			this.HideSpinner();
 			// The reset time comes from the panel once loading is done; from then on the countdown
 			// can display.
 			this.nextReset = this.panelLeaderboard.nextReset;
 			if (!string.IsNullOrEmpty(this.panelLeaderboard.topPlayerName))
 			{
-				Text str = this.labelBestPlayer;
-				object[] objArray = new object[] { "Top Player: ", this.panelLeaderboard.topPlayerName };
-				str.text = string.Concat(objArray);
+				this.labelBestPlayer.text = string.Concat("Top Player: ", this.panelLeaderboard.topPlayerName);
 			}
 			else
 			{
-				Text empty = this.labelBestPlayer;
-				string empty1 = string.Empty;
-				empty.text = empty1;
+				this.labelBestPlayer.text = string.Empty;
 			}
 			// The first row is wired to Back and all three tabs, and back up to Back.
 			if (this.panelLeaderboard.scrollRect.content.childCount > 0)
@@ -143,8 +126,7 @@ public class MenuLeaderboard : Menu
 				this.panelLeaderboard.scrollRect.content.GetChild(0).GetComponent<GameEngineFocusable>().SetNavigationUp(this.buttonBack);
 			}
 			this.UpdateTime();
-		};
-		panelLeaderboard.UpdateLeaderboard(this, statisticName, null, unityAction);
+		});
 	}
 
 	public override void OnMenuClose()
@@ -224,16 +206,14 @@ public class MenuLeaderboard : Menu
 
 	public void UpdateTime()
 	{
-		DateTime? nullable = this.nextReset;
 		// Nothing is shown until a reset time has loaded.
-		if (!nullable.HasValue || this.activeTournament == null)
+		if (!this.nextReset.HasValue || this.activeTournament == null)
 		{
 			return;
 		}
-		DateTime? nullable1 = this.nextReset;
 		// Both sides are UTC. Once the reset time has passed the span is negative and its parts
 		// print with a minus sign.
-		TimeSpan value = nullable1.Value - DateTime.UtcNow;
+		TimeSpan value = this.nextReset.Value - DateTime.UtcNow;
 		// Days is 0 for any span under 24 hours. For example, 5 h 3 min 9 s gives "Resets in
 		// 05:03:09", and 1 day 2 h gives "Resets in 1 days and 02:00:00".
 		if (value.Days == 0)
@@ -241,10 +221,6 @@ public class MenuLeaderboard : Menu
 			this.labelResetTime.text = string.Concat(new string[] { "Resets in ", value.Hours.ToString("D2"), ":", value.Minutes.ToString("D2"), ":", value.Seconds.ToString("D2"), string.Empty });
 			return;
 		}
-		Text str = this.labelResetTime;
-		int days = value.Days;
-		string str1 = days.ToString("D1");
-		string[] strArrays = new string[] { "Resets in ", str1, " days and ", value.Hours.ToString("D2"), ":", value.Minutes.ToString("D2"), ":", value.Seconds.ToString("D2"), string.Empty };
-		str.text = string.Concat(strArrays);
+		this.labelResetTime.text = string.Concat(new string[] { "Resets in ", value.Days.ToString("D1"), " days and ", value.Hours.ToString("D2"), ":", value.Minutes.ToString("D2"), ":", value.Seconds.ToString("D2"), string.Empty });
 	}
 }
