@@ -112,9 +112,6 @@ public class GameSynchronizer : Photon.PunBehaviour, INetworkManagerListener, IG
 	}
 
 	public void PlayerLeftGame(NetworkPlayer player) {
-		if (GameEngineSingleton<PlayerProfile>.Instance.autoPlay) {
-		}
-
 		bool wasLeaving = player.leftGame;
 		player.leftGame = true;
 		
@@ -128,13 +125,7 @@ public class GameSynchronizer : Photon.PunBehaviour, INetworkManagerListener, IG
 		}
 
 		if (player == networkManager.opponentPlayer) {
-			if (GameEngineSingleton<PlayerProfile>.Instance.autoPlay) {
-			}
-
 			if (networkManager.localPlayer.hasFinished) {
-				if (GameEngineSingleton<PlayerProfile>.Instance.autoPlay) {
-				}
-
 				if (!Global.global.hud.IsMultiplayerSummaryOpen()) {
 					LeaveGame(1.5f, false);
 				}
@@ -151,9 +142,6 @@ public class GameSynchronizer : Photon.PunBehaviour, INetworkManagerListener, IG
 			}
 			Global.global.hud.SetInvalidOpponentTime(false);
 		} else {
-			if (GameEngineSingleton<PlayerProfile>.Instance.autoPlay) {
-			}
-
 			LeaveGame();
 		}
 	}
@@ -527,9 +515,6 @@ public class GameSynchronizer : Photon.PunBehaviour, INetworkManagerListener, IG
 	}
 
 	public bool TryCreateResult() {
-		if (GameEngineSingleton<PlayerProfile>.Instance.autoPlay) {
-		}
-
 		if (networkManager.localPlayer.hasFinished && networkManager.opponentPlayer.hasFinished) {
 			if (GameEngineSingleton<PlayerProfile>.Instance.multiplayerResult == null) {
 				MultiplayerResult result = new MultiplayerResult(MultiplayerResult.Reason.MatchEnd, networkManager.localPlayer, networkManager.opponentPlayer, Global.global.game.score.Value, networkManager.opponentPlayer.score.Value);
@@ -564,26 +549,16 @@ public class GameSynchronizer : Photon.PunBehaviour, INetworkManagerListener, IG
 			return true;
 		}
 
-		if (GameEngineSingleton<PlayerProfile>.Instance.autoPlay) {
-		}
-
 		return false;
 	}
 
 	public void TryShowSummary() {
-		if (GameEngineSingleton<PlayerProfile>.Instance.autoPlay) {
-		}
-
-		bool created = this.TryCreateResult();
-		if (created) {
+		if (this.TryCreateResult()) {
 			Global.global.hud.ShowSummary();
 		}
 	}
 
 	public void SendFinalScore(int score) {
-		if (GameEngineSingleton<PlayerProfile>.Instance.autoPlay) {
-		}
-
 		GameEngineSingleton<NetworkManager>.Instance.localPlayer.score.Value = score;
 		GameEngineSingleton<NetworkManager>.Instance.localPlayer.hasFinished = true;
 		this.photonView.RPC ("OnFinalScore", PhotonTargets.OthersBuffered, score);	

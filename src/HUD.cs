@@ -232,11 +232,11 @@ public class HUD : MonoBehaviour
   /// </summary>
   public void ShowRewardBubble(GameEngineItemDefinition reward)
   {
-    RewardBubble dialog = Instantiate(rewardBubblePrefab.gameObject, Vector3.zero, Quaternion.identity).GetComponent<RewardBubble>();
-    dialog.transform.SetParent(rewardBubbleCanvas, false);
-    dialog.rewardItem = reward;
-    dialog.gameObject.SetActive(false);
-    rewardBubbles.Add(dialog);
+    RewardBubble bubble = Instantiate(rewardBubblePrefab.gameObject, Vector3.zero, Quaternion.identity).GetComponent<RewardBubble>();
+    bubble.transform.SetParent(rewardBubbleCanvas, false);
+    bubble.rewardItem = reward;
+    bubble.gameObject.SetActive(false);
+    rewardBubbles.Add(bubble);
   }
 
   public void ScoreChanged()
@@ -303,8 +303,7 @@ public class HUD : MonoBehaviour
 
     if (min != lastMin || sec != lastSec)
     {
-      Text t = playerInfoLocal.labelTime;
-      t.text = string.Format("{0}:{1:00}", min, sec);
+      playerInfoLocal.labelTime.text = string.Format("{0}:{1:00}", min, sec);
       lastMin = min;
       lastSec = sec;
     }
@@ -318,18 +317,18 @@ public class HUD : MonoBehaviour
       lastScore = game.score.Value;
     }
 
-    Vector3 phase = scoreText.transform.localScale;
+    Vector3 scale = scoreText.transform.localScale;
 
     // The score pulse shrinks by deltaTime each second and stops at 1; from 1.5 it takes about
     // half a second.
-    if (phase.x > 1f)
+    if (scale.x > 1f)
     {
-      phase.x -= Time.deltaTime;
+      scale.x -= Time.deltaTime;
 
-      if (phase.x < 1f)
-        phase.x = 1f;
+      if (scale.x < 1f)
+        scale.x = 1f;
 
-      scoreText.transform.localScale = new Vector3(phase.x, phase.x, phase.x);
+      scoreText.transform.localScale = new Vector3(scale.x, scale.x, scale.x);
     }
 
     // Lerping by deltaTime*3 gives a quick ease-out, not a fixed-length fade.
@@ -347,7 +346,7 @@ public class HUD : MonoBehaviour
     // Autoplay opens pause at random: about 1 in 1000 frames offline and 1 in 100000 online.
     if(GameEngineSingleton <PlayerProfile>.Instance.autoPlay && buttonPause.gameObject.GetActive() && buttonPause.IsInteractable() && !dialogActive)
     {
-      // probabilitÃ  di aprire il menu pausa durante le battaglie
+      // probabilità di aprire il menu pausa durante le battaglie
       int random = GameEngineSingleton <NetworkManager>.Instance.IsMultiPlayer() ? 100000 : 1000;
       if(Random.Range(0, random) == 1)
       {
@@ -360,12 +359,12 @@ public class HUD : MonoBehaviour
     {
       if(panelChat.gameObject.activeSelf)
       {
-        var collection = GameEngineSingleton<PlayerProfile>.Instance.chatDefinitions;
-        foreach (Chat chat in collection)
+        var chats = GameEngineSingleton<PlayerProfile>.Instance.chatDefinitions;
+        foreach (Chat chat in chats)
         {
           // Each unlocked chat has about a 1/Count chance per frame. More than one may be sent in
           // the same frame, because the loop does not stop after the panel closes.
-          if (chat.itemPackDefinition.unlocked && Random.Range(0, collection.Count) == 1)
+          if (chat.itemPackDefinition.unlocked && Random.Range(0, chats.Count) == 1)
           {
             GameEngineSingleton<GameEngineAudio>.Instance.Click();
             Global.global.game.PerformChatMessage(chat);
@@ -490,8 +489,6 @@ public class HUD : MonoBehaviour
       foreach (Chat chat in chatDefinitionsCopy)
       {
 
-        ChatMessage item = null;
-
         // The "Recently Used" header only comes before the first chat, and only if that chat has
         // been used.
         if(isFirst && chat.lastUsed != System.DateTime.MinValue)
@@ -507,12 +504,12 @@ public class HUD : MonoBehaviour
         }
         else if(!hasHeadLocked && !chat.itemPackDefinition.unlocked)
         {
-          ChatMessageHeader locked = Instantiate(prefabChatMessageHeader.gameObject, scrollRectChat.content, false).GetComponent<ChatMessageHeader>();
-          locked.labelHeader.text = "Locked chats";
+          ChatMessageHeader header = Instantiate(prefabChatMessageHeader.gameObject, scrollRectChat.content, false).GetComponent<ChatMessageHeader>();
+          header.labelHeader.text = "Locked chats";
           hasHeadLocked = true;
         }
 
-        item = Instantiate(prefabChatMessage.gameObject, scrollRectChat.content, false).GetComponent<ChatMessage>();
+        ChatMessage item = Instantiate(prefabChatMessage.gameObject, scrollRectChat.content, false).GetComponent<ChatMessage>();
         item.SetChat(chat);
         // Locked chats are listed but their click does nothing. Save is called only after the
         // message is sent.

@@ -118,7 +118,7 @@ public class Joypad : MonoBehaviour
 	{
 		PlayerProfile playerProfile = GameEngineSingleton<PlayerProfile>.Instance;
 		
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < data.Length; i++)
 		{
 			data[i] = new JoypadData();
 			data[i].indexPlayer = i;
@@ -363,12 +363,10 @@ public class JoypadData
 			pushStartWithJoypad = true;
 		}
 		
-		bool joy3 = false;
-		bool joy3Start = false;
-		joy3 = (input.GetAxis("Trick Vertical", indexPlayer) < -0.1f);
+		bool joy3 = (input.GetAxis("Trick Vertical", indexPlayer) < -0.1f);
 		// Button 3 follows the trick stick pushed down past -0.1; start and held are the same
 		// test, so it starts on the first such frame.
-		joy3Start = joy3;
+		bool joy3Start = joy3;
 		if (!joy3 && button3 > 0 && pushStartWithJoypad)
 			button3 = Joypad.PUSH_END; // Push end
 		else if (joy3Start && button3 == 0)
@@ -417,12 +415,11 @@ public class JoypadData
      {
          var worldCorners = new Vector3[4];
          uiElement.GetWorldCorners(worldCorners);
-         var result = new Rect(
+         return new Rect(
                        worldCorners[0].x,
                        worldCorners[0].y,
                        worldCorners[2].x - worldCorners[0].x,
                        worldCorners[2].y - worldCorners[0].y);
-         return result;
      }
 	
 	/// <summary>
@@ -518,12 +515,12 @@ public class JoypadData
 			{
 				// Touching the right side starts button 3 directly and clears pushStartWithJoypad,
 				// so the controller path will not end this press.
-				button3 = 1;
+				button3 = Joypad.PUSH_START;
 				pushStartWithJoypad = false;
 			}
 			else if (touchPhase == TouchPhase.Ended)
 			{
-				button3 = -1;
+				button3 = Joypad.PUSH_END;
 			}
 			
 			// Non-playable characters can't use certain buttons
@@ -566,20 +563,20 @@ public class JoypadData
 	
 	public bool ButtonPushAfterStart(int button)
 	{
-		if (button == 1) return button1 > 1;
-		if (button == 2) return button2 > 1;
-		if (button == 3) return button3 > 1;
+		if (button == 1) return button1 > Joypad.PUSH_START;
+		if (button == 2) return button2 > Joypad.PUSH_START;
+		if (button == 3) return button3 > Joypad.PUSH_START;
 		
-		return button1 > 1 || button2 > 1 || button3 > 1;
+		return button1 > Joypad.PUSH_START || button2 > Joypad.PUSH_START || button3 > Joypad.PUSH_START;
 	}
 	
 	public bool ButtonPushStart(int button)
 	{
-		if (button == 1) return button1 == 1;
-		if (button == 2) return button2 == 1;
-		if (button == 3) return button3 == 1;
+		if (button == 1) return button1 == Joypad.PUSH_START;
+		if (button == 2) return button2 == Joypad.PUSH_START;
+		if (button == 3) return button3 == Joypad.PUSH_START;
 		
-		return button1 == 1 || button2 == 1 || button3 == 1;
+		return button1 == Joypad.PUSH_START || button2 == Joypad.PUSH_START || button3 == Joypad.PUSH_START;
 	}
 	
 	/// <summary>

@@ -43,7 +43,7 @@ public class MenuNotificationPopup : Menu {
 
 		base.Awake();
 
-		menuManager = GameObject.Find("MenuManager").GetComponent<MenuManager>() as MenuManager;
+		menuManager = GameObject.Find("MenuManager").GetComponent<MenuManager>();
 
 		RectOffset padding = layoutContent.padding;
 		// Keeps a copy of the designed padding, because ShowNotification zeroes top and bottom
@@ -228,12 +228,11 @@ public class MenuNotificationPopup : Menu {
 
 			try {
 
-				Texture2D texture = notification.texture as Texture2D;
-				// Sprite.Create needs a Texture2D; if the cast gives null, reading width throws,
-				// the catch swallows it, and the sprite set by earlier steps stays.
+				// If the sprite cannot be made, the catch swallows the error and the sprite set by
+				// earlier steps stays.
 				image.sprite = Sprite.Create(
 					notification.texture,
-					new Rect(0, 0, texture.width, texture.height),
+					new Rect(0, 0, notification.texture.width, notification.texture.height),
 					new Vector2(0.5f, 0.5f)
 				);
 
@@ -301,7 +300,7 @@ public class MenuNotificationPopup : Menu {
 
 		// This local menuManager, typed for the main scene, hides the field of the same name
 		// inside this method.
-		MenuManagerMainScene menuManager = GameObject.Find("MenuManager").GetComponent<MenuManagerMainScene>() as MenuManagerMainScene;
+		MenuManagerMainScene menuManager = GameObject.Find("MenuManager").GetComponent<MenuManagerMainScene>();
 
 		// Reward Analytics
 		if(!string.IsNullOrEmpty(notification.RewardCurrency) && !string.IsNullOrEmpty(notification.AnalyticsName)) {

@@ -133,9 +133,9 @@ public class PlayerAccount : GameEnginePlayerAccount<PlayerAccount>
                 levelDefinition.levelName
             }
         }
-        , (resultArguments, dictionary) =>
+        , (result, resultArguments) =>
         {
-            if (dictionary != null && dictionary.ContainsKey(@"InsufficientFunds"))
+            if (resultArguments != null && resultArguments.ContainsKey(@"InsufficientFunds"))
             {
                 Debug.Log("InsufficientCoins");
                 onInsufficientCoins();
