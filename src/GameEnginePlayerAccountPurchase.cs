@@ -5,10 +5,6 @@ using System;
 /// </summary>
 public class GameEnginePlayerAccountPurchase
 {
-	public GameEnginePlayerAccountPurchase()
-	{
-	} 
-
 	public GameEngineItemDefinition item;
 
 	public Action<GameEnginePurchaseItemResult> result;

@@ -95,8 +95,8 @@ public class GameSynchronizer : Photon.PunBehaviour, INetworkManagerListener, IG
 		Global.global.hud.HideProfile();
 		isMatchRunning = true;
 
-		List<IGameSynchronizerListener> temp = new List<IGameSynchronizerListener>(listeners);
-		foreach(IGameSynchronizerListener listener in temp) {
+		List<IGameSynchronizerListener> listenersCopy = new List<IGameSynchronizerListener>(listeners);
+		foreach(IGameSynchronizerListener listener in listenersCopy) {
 			listener.OnStartMatch();
 		}
 	}
@@ -171,8 +171,8 @@ public class GameSynchronizer : Photon.PunBehaviour, INetworkManagerListener, IG
 		}
 		leavingGame = true;
 
-		List<IGameSynchronizerListener> temp = new List<IGameSynchronizerListener>(listeners);
-		foreach(IGameSynchronizerListener listener in temp) {
+		List<IGameSynchronizerListener> listenersCopy = new List<IGameSynchronizerListener>(listeners);
+		foreach(IGameSynchronizerListener listener in listenersCopy) {
 			listener.OnLeaveGame();
 		}
 
@@ -327,9 +327,9 @@ public class GameSynchronizer : Photon.PunBehaviour, INetworkManagerListener, IG
 
 	private void LowerVolumeOnChatMessage(AudioClip clip) {
 		if (clip != null) {
-			List<IGameSynchronizerListener> temp = new List<IGameSynchronizerListener> (listeners);
+			List<IGameSynchronizerListener> listenersCopy = new List<IGameSynchronizerListener> (listeners);
 			bool tauntSound = false;
-			foreach (IGameSynchronizerListener listener in temp) {
+			foreach (IGameSynchronizerListener listener in listenersCopy) {
 				bool handled = listener.OnTauntSound (clip);
 				if (handled) {
 					tauntSound = true;
@@ -384,8 +384,8 @@ public class GameSynchronizer : Photon.PunBehaviour, INetworkManagerListener, IG
 	[PunRPC]
 	public void OnStartCountdown(PhotonMessageInfo info)
 	{
-		List<IGameSynchronizerListener> temp = new List<IGameSynchronizerListener>(listeners);
-		foreach(IGameSynchronizerListener listener in temp) {
+		List<IGameSynchronizerListener> listenersCopy = new List<IGameSynchronizerListener>(listeners);
+		foreach(IGameSynchronizerListener listener in listenersCopy) {
 			listener.OnStartCountdown();
 		}
 	}

@@ -580,17 +580,15 @@ public class HUD : MonoBehaviour
   {
     if (playerInfoOpponent != null)
     {
-      string s_time = playerInfoOpponent.labelTime.text;
-      string[] ss_time = s_time.Split(':');
+      string[] timeParts = playerInfoOpponent.labelTime.text.Split(':');
 
-      if (ss_time.Length == 2)
+      if (timeParts.Length == 2)
       {
-        int min = int.Parse(ss_time[0]);
-        int sec = int.Parse(ss_time[1]);
+        int min = int.Parse(timeParts[0]);
+        int sec = int.Parse(timeParts[1]);
 
         //Secondi attuali + extra
-        int temp_time = min * 60 + sec + (int)Defs.kExtraTime;
-        SetOpponentTime(temp_time);
+        SetOpponentTime(min * 60 + sec + (int)Defs.kExtraTime);
       }
     }
   }

@@ -1,9 +1,5 @@
 public class MenuButtonGameModeEvents : MenuButtonGameMode
 {
-	public MenuButtonGameModeEvents() : base()
-	{
-	}
-
 	public override void Start()
 	{
 		base.Start();

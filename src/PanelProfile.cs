@@ -78,7 +78,7 @@ public class PanelProfile : MonoBehaviour
         int totalGames = profile.winsTotal + profile.losesTotal;
         if (totalGames != 0)
         {
-            int percentageWon = (int)(((float)profile.winsTotal / (float)totalGames) * 100);
+            int percentageWon = (int)(((float)profile.winsTotal / totalGames) * 100);
             statisticsText += @" (" + percentageWon + "%)";
         }
         

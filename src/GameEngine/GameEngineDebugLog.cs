@@ -3,10 +3,6 @@ using UnityEngine;
 
 public class GameEngineDebugLog
 {
-	public GameEngineDebugLog()
-	{
-	}
-
 	public static void Log(string message)
 	{
 		// Prefix uses local time to the second, e.g. "14:03:07 loaded".
